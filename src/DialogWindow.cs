@@ -36,6 +36,11 @@ public class DialogWindow : MonoBehaviour
 
     #endregion
 
+    private void Awake()
+    {
+        instance = this;
+    }
+
     /// <summary>
     /// true fades from alpha 0 to 1 and activates canvasRoot, false fades from 1 to 0; both take
     /// 0.3 seconds and skip the renderers in fadeExceptions.

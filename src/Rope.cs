@@ -8,7 +8,7 @@ public class Rope : MonoBehaviour
 
     public Vector2 minMaxPiecesMass;
     public AnimationCurve massCurve;
-    public TransformInfo[] ropePiecesInfo;
+    public TransformState[] ropePiecesInfo;
 
     public bool useLevelReset = true;
 
@@ -24,10 +24,10 @@ public class Rope : MonoBehaviour
         ConfigureRopeMass();
 
         // Start poses are captured after masses are set, and LevelReset restores these poses.
-        ropePiecesInfo = new TransformInfo[ropePieces.Length];
+        ropePiecesInfo = new TransformState[ropePieces.Length];
         for (int i = 0; i < ropePieces.Length; i++)
         {
-            ropePiecesInfo[i] = new TransformInfo(ropePieces[i].transform);
+            ropePiecesInfo[i] = new TransformState(ropePieces[i].transform);
         }
     }
 

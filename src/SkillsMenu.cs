@@ -1,11 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
+using ValdatixUtils.Monetization;
 
 /// <summary>
 /// Skill upgrade menu for jump force, rotation force and blood amount. Each track is an ordered
 /// SkillPeace array whose states persist in PlayerPrefs, and index 0 acts as the base level.
 /// </summary>
-public class SkillsMenu : MonoBehaviour
+public class SkillsMenu : MonoBehaviour, ICloseEventHandler
 {
     public int jumpForceCurrentUpgrade = 0;
     public int jumpForceMaxUpgrade = 8;
@@ -57,6 +58,7 @@ public class SkillsMenu : MonoBehaviour
     {
         LoadData();
         UpdateIndicators();
+        KeyEventHandler.instance.SetCloseEventHandler(this);
     }
 
     public void CloseEvent()
@@ -275,8 +277,8 @@ public class SkillsMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike jump and rotate, buying a new blood piece here neither charges money nor changes
-    /// state. Only owned pieces can be re-equipped through this path.
+    /// Unlike jump and rotate, a new blood piece costs no money here: it comes through a rewarded
+    /// ad, while owned pieces are re-equipped directly.
     /// </summary>
     public void RollBloodSkill(int direction)
     {
@@ -294,6 +296,7 @@ public class SkillsMenu : MonoBehaviour
                 {
                     StartCoroutine(command(() =>
                     {
+                        AdManager.instance.ShowRewarded(new RewardedParams { placement = "blood-skill", callback = (result) => RollBloodSkillCallback(result == RewardedResult.complete) });
                     }, 0.05f));
                 }
             }

@@ -111,6 +111,7 @@ public class StickmanPlayer : MonoBehaviour
 
   private void Awake()
   {
+    instance = this;
     // Registered before input so ApplyAbilities runs whenever any motion starts.
     GameEvents.RegisterEvent(GameEvent.on_start_motion, OnStartMotion);
     

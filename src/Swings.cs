@@ -4,15 +4,15 @@ using UnityEngine.Events;
 public class Swings : MonoBehaviour {
     public Rigidbody[] swingsPieces;
     public UnityEvent onActivateEvent;
-    [HideInInspector] public TransformInfo[] swingsPiecesInfo;
+    [HideInInspector] public TransformState[] swingsPiecesInfo;
 
     void Start()
     {
         // Start poses are recorded once, so LevelReset puts pieces back where they were at start.
-        swingsPiecesInfo = new TransformInfo[swingsPieces.Length];
+        swingsPiecesInfo = new TransformState[swingsPieces.Length];
         for (int i = 0; i < swingsPieces.Length; i++)
         {
-            swingsPiecesInfo[i] = new TransformInfo(swingsPieces[i].transform);
+            swingsPiecesInfo[i] = new TransformState(swingsPieces[i].transform);
         }
     }
 

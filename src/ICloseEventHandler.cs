@@ -1,0 +1,4 @@
+public interface ICloseEventHandler
+{
+    void CloseEvent();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IGrabListener
+{
+    void OnGrab(StickmanPhysicsController.GrabLimb grabLimb, Rigidbody grabBody);
+    void OnUngrab(StickmanPhysicsController.GrabLimb grabLimb);
+}

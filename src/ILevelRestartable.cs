@@ -1,0 +1,4 @@
+public interface ILevelRestartable
+{
+    void OnLevelRestart();
+}

@@ -1,0 +1,6 @@
+public interface IMapElement
+{
+    bool IsUsed();
+    void StartUse();
+    void StopUse();
+}

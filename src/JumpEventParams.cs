@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class JumpEventParams
+{
+    public Vector2 jumpDirection;
+    public float jumpForce;
+}

@@ -1,0 +1,3 @@
+using UnityEngine.EventSystems;
+
+public delegate void PointerEventAction(PointerEventData eventData);

@@ -1,0 +1,5 @@
+public class RunStartEventParams
+{
+    // 0..1 share of the run speed range.
+    public float runForce;
+}

@@ -1,0 +1,99 @@
+using UnityEngine;
+
+// Joint stiffness levels, played as animator states of the same name.
+public enum JointsFrequencyState
+{
+    low,
+    normal,
+    high
+}
+
+public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolder
+{
+    // There is no root motion in the stand-in: running moves the rig this far per second at run speed 1.
+    const float runDistancePerSecond = 4f;
+
+    public Animator animator;
+    public StickmanPhysicsAnimation animationPhysicsController;
+    public string currentAnimation;
+    public string currentJointsFrequencyAnimation;
+    public float runSpeed = 1f;
+    public Vector2 jumpFromPositionDirection;
+
+    StickmanSkeletonLimb[] startLimbs;
+    Vector3[] startPositions;
+    Quaternion[] startRotations;
+
+    void Update()
+    {
+        if (currentAnimation == "run" && animator.enabled)
+        {
+            transform.position += Vector3.right * (runSpeed * runDistancePerSecond * Time.deltaTime);
+        }
+    }
+
+    public StickmanSkeletonLimb[] GetSkeletonLimbs()
+    {
+        return GetComponentsInChildren<StickmanAnimationLimb>();
+    }
+
+    public void Initialize(StickmanPhysicsAnimation physicsAnimation)
+    {
+        animationPhysicsController = physicsAnimation;
+        startLimbs = GetSkeletonLimbs();
+        startPositions = new Vector3[startLimbs.Length];
+        startRotations = new Quaternion[startLimbs.Length];
+        for (int i = 0; i < startLimbs.Length; i++)
+        {
+            startPositions[i] = startLimbs[i].transform.localPosition;
+            startRotations[i] = startLimbs[i].transform.localRotation;
+        }
+    }
+
+    public void SetInitializationPose()
+    {
+        for (int i = 0; i < startLimbs.Length; i++)
+        {
+            startLimbs[i].transform.localPosition = startPositions[i];
+            startLimbs[i].transform.localRotation = startRotations[i];
+        }
+    }
+
+    public void LevelReset()
+    {
+        SetInitializationPose();
+        PlayAnimation("idle", 0f);
+    }
+
+    public void ShowAllGraphics(bool show)
+    {
+        StickmanSkeletonUtils.ShowGraphics(transform, show);
+    }
+
+    public void PlayAnimation(string animationName, float crossFadeValue)
+    {
+        currentAnimation = animationName;
+        animator.Play(animationName);
+    }
+
+    public void PlayStuntAnimation(string stuntName)
+    {
+        PlayAnimation(stuntName, 0.15f);
+    }
+
+    public void PlayJointsFrequencyAnimation(string animationName, float crossFadeValue)
+    {
+        currentJointsFrequencyAnimation = animationName;
+        animator.Play(animationName);
+    }
+
+    public void SetJumpFromPositionDirection(Vector2 direction)
+    {
+        jumpFromPositionDirection = direction;
+    }
+
+    public void SetRunSpeed(float speed)
+    {
+        runSpeed = speed;
+    }
+}

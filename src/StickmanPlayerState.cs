@@ -1,0 +1,11 @@
+public enum StickmanPlayerState
+{
+    alive,
+    dead
+}
+
+public enum StickmanMotionStartType
+{
+    run,
+    jump
+}
