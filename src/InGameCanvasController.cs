@@ -44,6 +44,21 @@ public class InGameCanvasController : MonoBehaviour
         weaponGroup.SetActive(show);
     }
 
+    // While held, the rotate buttons aim the player's weapon and turn the jump arrow of a run zone.
+    private void Update()
+    {
+        int direction = (rotateRightButton.customButtonPressureState == CustomButton.CustomButtonPressureState.pressed ? 1 : 0)
+            - (rotateLeftButton.customButtonPressureState == CustomButton.CustomButtonPressureState.pressed ? 1 : 0);
+        GameControllerBase.instance.stickmanPlayer.playerWeaponSystem.rotationDirection = direction;
+        if (direction != 0)
+        {
+            foreach (var runZone in FindObjectsOfType<RunZoneTrigger>())
+            {
+                runZone.GetJumpDirectionRotation(direction);
+            }
+        }
+    }
+
     public void ResetWeaponRotationButtonStates()
     {
         foreach (var button in new[] { rotateLeftButton, rotateRightButton })
