@@ -42,6 +42,7 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 // Unity logs an exception in a message and goes on.
+                EngineHost.errors++;
                 Console.WriteLine("Exception in " + type.Name + "." + name + ": " + e.InnerException);
             }
         }
@@ -190,6 +191,7 @@ namespace UnityEngine
                 }
                 catch (Exception ex)
                 {
+                    EngineHost.errors++;
                     Console.WriteLine("Exception in coroutine of " + c.owner.GetType().Name + ": " + ex);
                     c.done = true;
                     return;

@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         public static string prefsPath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "playerprefs.txt";
         public static int screenWidth = 1920, screenHeight = 1080;
+        // Exceptions the engine caught and logged (in messages and coroutines) since the last Reset.
+        public static int errors;
 
         public static void Reset()
         {
@@ -38,6 +40,7 @@ namespace UnityEngine
             screenHeight = 1080;
             Physics.ResetState();
             PlayerPrefs.Clear();
+            errors = 0;
         }
 
         public static void RegisterScene(string name, Action build) => Core.scenes[name] = build;
