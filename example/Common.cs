@@ -15,13 +15,6 @@ public static class Common
     public static RunJumpDirectionArrow runJumpArrow;
 
     static readonly string[] sounds = { "swoosh", "gun-shot", "explosion", "bone-crack", "SlowmotionIn", "SlowmotionOut", "impact-1", "impact-2", "scream-1", "scream-2" };
-    static readonly string[] properties = { "bullet_protection", "collision_protection", "weight", "agility" };
-    // Outfit items per type: name, price, properties in the order above; slot 0 is the default (nothing worn).
-    static readonly (string type, string limb, (string name, int price, float[] values)[] items)[] outfits =
-    {
-        ("Hats", "head", new[] { ("No hat", 0, new[] { 0f, 0f, 0f, 0f }), ("Cap", 100, new[] { 0f, 0.1f, 0.05f, 0.2f }), ("Helmet", 300, new[] { 0.3f, 0.5f, 0.2f, 0f }) }),
-        ("Armor", "spine1", new[] { ("No armor", 0, new[] { 0f, 0f, 0f, 0f }), ("Vest", 200, new[] { 0.4f, 0.2f, 0.3f, 0.1f }), ("Kevlar", 500, new[] { 0.8f, 0.4f, 0.6f, 0f }) }),
-    };
 
     // Every scene: the controller (first, so its Awake comes first), managers, camera, player at feet, canvas.
     public static T Scene<T>(Vector3 feet) where T : GameControllerBase
@@ -52,7 +45,7 @@ public static class Common
         Build.Add<SlowmotionManager>("SlowmotionManager", root);
         Build.Add<CoroutineManager>("CoroutineManager", root);
         Build.Add<InputManager>("InputManager", root);
-        Build.Add<GameData>("GameData", root).outfitItemsPropertiesNames = properties;
+        Build.Add<GameData>("GameData", root).outfitItemsPropertiesNames = Shops.properties;
         Build.Add<SerializedGameData>("SerializedGameData", root);
         Build.Add<UIFader>("UIFader", root);
     }
@@ -137,7 +130,7 @@ public static class Common
 
         canvasManager.abilitiesCanvas = Build.Panel("abilities", canvas).AddComponent<AbilitiesCanvas>();
         Dialog();
-        canvasManager.outfitCanvasManager = Outfit();
+        canvasManager.outfitCanvasManager = Shops.Outfit(canvas);
         return canvasManager;
     }
 
@@ -157,8 +150,8 @@ public static class Common
         var weapons = p.playerWeaponSystem;
         ui.weaponActivationButton = Build.Button("weapon", t, weapons.ActivatePlayerWeapon1, "Weapon").gameObject;
         ui.weaponGroup = Build.Panel("weapon_group", t, false);
-        ui.rotateLeftButton = RotateButton("weapon_left", ui.weaponGroup.transform, weapons, -1);
-        ui.rotateRightButton = RotateButton("weapon_right", ui.weaponGroup.transform, weapons, 1);
+        ui.rotateLeftButton = RotateButton("weapon_left", ui.weaponGroup.transform);
+        ui.rotateRightButton = RotateButton("weapon_right", ui.weaponGroup.transform);
         ui.coinsRandomGroup = Build.Panel("coins_random", t, false);
         ui.fadeExceptions = new CanvasRenderer[0];
         Build.Button("restart", t, gc.RestartLevel, "Restart");
@@ -168,13 +161,10 @@ public static class Common
         return ui;
     }
 
-    // Held down, turns the weapon aim (-1 counterclockwise, 1 clockwise).
-    static CustomButton RotateButton(string name, Transform parent, PlayerWeaponSystem weapons, int direction)
+    // Held down, turns the weapon aim (InGameCanvasController reads it each frame).
+    static CustomButton RotateButton(string name, Transform parent)
     {
-        var button = Build.Graphic<Image>(name, parent).gameObject.AddComponent<CustomButton>();
-        button.AddEvent(CustomButton.CustomButtonEventType.pointer_down, e => weapons.rotationDirection = direction);
-        button.AddEvent(CustomButton.CustomButtonEventType.pointer_up, e => weapons.rotationDirection = 0);
-        return button;
+        return Build.Graphic<Image>(name, parent).gameObject.AddComponent<CustomButton>();
     }
 
     static void Dialog()
@@ -200,120 +190,5 @@ public static class Common
             group.buttons.Add(new DialogButton { buttonComponent = button, buttonText = button.transform.GetChild(0).GetComponent<Text>(), buttonImage = button.GetComponent<Image>() });
         }
         return group;
-    }
-
-    // The outfit shop stays active but invisible (alpha 0) until opened: OutfitCanvasManager.Initialize,
-    // run by the player in every scene, collects the item buttons of active groups only.
-    static OutfitCanvasManager Outfit()
-    {
-        var shop = Build.Panel("outfit", canvas).AddComponent<OutfitCanvasManager>();
-        var t = shop.transform;
-        shop.canvasCamera = Build.Add<Camera>("OutfitCanvasCamera", null);
-        shop.outfitCamera = Build.Add<Camera>("OutfitCamera", null, new Vector3(-1000f, 1f, -10f));
-        shop.canvasCamera.gameObject.SetActive(false);
-        shop.outfitCamera.gameObject.SetActive(false);
-        // The preview model: an animation rig only, far from the level.
-        var model = Rig.Stickman("OutfitModel", new Vector3(-1000f, 0f, 0f), Build.uiLayer, false);
-        model.enabled = false;
-        model.physicsController.gameObject.SetActive(false);
-        shop.animationController = model.animationController;
-
-        shop.itemNameText = Build.Text("outfit_name", t);
-        shop.itemPriceText = Build.Text("outfit_price", t);
-        shop.itemIcon = Build.Graphic<Image>("outfit_icon", t);
-        shop.moneyText = Build.Text("outfit_money", t);
-        shop.unlockedItemBuyButton = Build.Button("outfit_equip", t, shop.PurchaseSelectedItem, "Equip").gameObject;
-        shop.lockedItemBuyButton = Build.Button("outfit_buy", t, shop.PurchaseSelectedItem, "Buy").gameObject;
-        Build.Button("outfit_close", t, () => shop.Activate(false), "Close");
-        shop.propertyDisplayers = new List<OutfitPropertyDisplayer>();
-        shop.totalPropertyDisplayers = new List<OutfitBarPropertyDisplayer>();
-        foreach (var property in properties)
-        {
-            var displayer = Build.Panel("property_" + property, t).AddComponent<OutfitTextPropertyDisplayer>();
-            displayer.propertyName = property;
-            displayer.propertyValueText = Build.Text("value", displayer.transform);
-            displayer.propertyIcon = Build.Graphic<Image>("icon", displayer.transform);
-            shop.propertyDisplayers.Add(displayer);
-            shop.totalPropertyDisplayers.Add(Build.Graphic<Image>("total_" + property, t).gameObject.AddComponent<OutfitBarPropertyDisplayer>());
-        }
-
-        int types = outfits.Length;
-        shop.items = new List<OutfitItemTypeData>();
-        shop.itemTypeGroups = new GameObject[types];
-        shop.scrollRects = new ScrollRect[types];
-        shop.contentHolders = new RectTransform[types];
-        shop.selectionFrames = new RectTransform[types];
-        shop.itemTypeSwitches = new RectTransform[types];
-        shop.switchOffColor = Color.white;
-        shop.switchOnColor = Color.yellow;
-        shop.fadeExceptions = new CanvasRenderer[0];
-        for (int i = 0; i < types; i++)
-        {
-            int type = i;
-            var outfit = outfits[i];
-            var group = Build.Panel("outfit_group_" + i, t);
-            shop.itemTypeGroups[i] = group;
-            shop.scrollRects[i] = group.AddComponent<ScrollRect>();
-            var content = Build.Panel("content", group.transform);
-            shop.contentHolders[i] = (RectTransform)content.transform;
-            shop.selectionFrames[i] = (RectTransform)Build.Graphic<Image>("frame", content.transform).transform;
-            shop.itemTypeSwitches[i] = (RectTransform)Build.Button("outfit_type_" + i, t, () => shop.SwitchToItemType(type), outfit.type).transform;
-            var data = new OutfitItemTypeData { typeName = outfit.type, typeID = i, equipedItemID = i * OutfitCanvasManager.itemsTypeIDSeparator, itemsData = new OutfitItemData[outfit.items.Length] };
-            data.selectedItemID = data.equipedItemID;
-            shop.items.Add(data);
-            for (int j = 0; j < outfit.items.Length; j++)
-            {
-                var item = outfit.items[j];
-                int id = i * OutfitCanvasManager.itemsTypeIDSeparator + j;
-                data.itemsData[j] = new OutfitItemData { outfitItemID = id, outfitItemName = item.name, price = item.price, properties = new List<OutfitSerializableFloatProperty>() };
-                for (int k = 0; k < properties.Length; k++)
-                {
-                    data.itemsData[j].properties.Add(new OutfitSerializableFloatProperty(properties[k], item.values[k]));
-                }
-                if (j > 0)
-                {
-                    data.itemsData[j].outfitPrefab = OutfitPrefab(item.name, outfit.limb);
-                }
-                ItemButton(shop, content.transform, id);
-            }
-        }
-        foreach (var renderer in shop.GetComponentsInChildren<CanvasRenderer>())
-        {
-            renderer.SetAlpha(0f);
-        }
-        return shop;
-    }
-
-    static void ItemButton(OutfitCanvasManager shop, Transform parent, int id)
-    {
-        var button = Build.Button("outfit_" + id, parent, null);
-        var item = button.gameObject.AddComponent<OutfitItemButton>();
-        button.onClick.AddListener(item.HandleClick);
-        item.manager = shop;
-        item.itemID = id;
-        item.backgroundImage = button.GetComponent<Image>();
-        item.itemImage = Build.Graphic<Image>("icon", button.transform);
-        item.lockImage = Build.Graphic<Image>("lock", button.transform);
-        item.equipedImage = Build.Graphic<Image>("equiped", button.transform);
-        item.notificationImage = Build.Graphic<Image>("new", button.transform);
-        item.notificationImage.gameObject.SetActive(false);
-        item.itemPriceText = Build.Text("price", button.transform);
-        item.statesColor = new OutfitItemButton.OutfitItemButtonStateColor
-        {
-            iconLockedColor = Color.black, backgroundLockedColor = new Color(0.5f, 0.5f, 0.5f),
-            iconUnlockedColor = Color.white, backgroundUnlockedColor = Color.white,
-            iconEquipedColor = Color.white, backgroundEquipedColor = Color.green
-        };
-    }
-
-    // A worn piece: an OutfitItem with one sprite, placed on the limb's graphic.
-    static Transform OutfitPrefab(string name, string limb)
-    {
-        var item = Build.Add<OutfitItem>(name, null);
-        item.targetLimbName = limb;
-        item.localRotation = Quaternion.identity;
-        item.localScale = Vector3.one;
-        Build.Node("sprite", item.transform).AddComponent<SpriteRenderer>().sprite = Build.Sprite();
-        return Build.Prefab("Outfit/" + name, item.transform);
     }
 }

@@ -19,10 +19,6 @@ public static class GameEvents
     /// </summary>
     public static List<GameActionInvoker> gameActionInvokers = null;
 
-    /// <summary>
-    /// The first auto-assigned UID is 0, and RegisterEvent never stores UID 0 in the list, so the
-    /// first action registered this way cannot be unregistered.
-    /// </summary>
     public static uint eventID = 0;
 
     public static void TriggerEvent(GameEvent gameEvent)
@@ -191,13 +187,12 @@ public static class GameEvents
     }
 
     /// <summary>
-    /// eventID is incremented after use, so UIDs start at 0 and a uint wraps back to 0 after
-    /// overflow.
+    /// eventID is incremented before use, so auto-assigned UIDs start at 1; UID 0 is never stored.
     /// </summary>
     public static void RegisterEvent(GameEvent gameEvent, GameAction action)
     {
         RegisterEvent(
-            new GameActionInvoker(eventID++, gameEvent, action)
+            new GameActionInvoker(++eventID, gameEvent, action)
             );
     }
 

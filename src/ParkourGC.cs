@@ -210,9 +210,6 @@ public class ParkourGC : GameControllerBase
             // player and props were reset.
             GameEvents.TriggerEvent(GameEvent.on_restart);
         }
-
-        // Runs on both branches, so when lives run out an interstitial is requested twice.
-        AdManager.instance.ShowInterstitial(new InterstitialParams());
     }
 
     protected void OnLose()

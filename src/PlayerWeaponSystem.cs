@@ -178,9 +178,9 @@ public class PlayerWeaponSystem : MonoBehaviour {
         // rotationDirection is -1, 0 or 1 from input; the target angle moves rotationSpeed degrees
         // per frame against it.
         targetRotationAngle += -rotationDirection * rotationSpeed;
-        // The smoothing time is divided by deltaTime so the damping is measured in frames, which
+        // The smoothing time is multiplied by deltaTime so the damping is measured in frames, which
         // keeps aiming responsive under slow motion.
-        currentRotationAngle = Mathf.SmoothDampAngle(currentRotationAngle, targetRotationAngle, ref targetRotationAngleSmoothDamp, rotationSmoothDampTime / Time.deltaTime);
+        currentRotationAngle = Mathf.SmoothDampAngle(currentRotationAngle, targetRotationAngle, ref targetRotationAngleSmoothDamp, rotationSmoothDampTime * Time.deltaTime);
 
         armsIKHolder.rotation = Quaternion.Euler(0, 0, currentRotationAngle);
         head.rotation = Quaternion.Euler(0, 0, currentRotationAngle + headRotationOffset);

@@ -224,6 +224,8 @@ public class StickmanPlayer : MonoBehaviour
   
   public void ResetPlayer()
   {
+    playerState = StickmanPlayerState.alive;
+    health = maxHealth;
     equipmentHolder.LevelReset();
     physicsAnimationController.physicsController.ShowAllGraphics(false);
     physicsAnimationController.animationController.ShowAllGraphics(true);
