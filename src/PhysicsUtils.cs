@@ -102,7 +102,7 @@ public static class PhysicsUtils
         }
         else if(angle <= -180)
         {
-            return -(angle + 180);
+            return angle + 360;
         }
         else
         {

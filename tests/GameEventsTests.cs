@@ -1,14 +1,7 @@
-using System;
 using Xunit;
 
-public class GameEventsTests : TestBase, IDisposable
+public class GameEventsTests : TestBase
 {
-    // An action that could not be unregistered must not leak into the other tests.
-    public void Dispose()
-    {
-        GameEvents.OnInitialization = GameEvents.OnStartMotion = GameEvents.OnStartGamePlay = GameEvents.OnEndGamePlay = GameEvents.OnRestart = null;
-    }
-
     [Fact]
     public void ActionsFireOnlyOnTheirOwnEvent()
     {

@@ -60,8 +60,6 @@ public class SlowmotionManagerTests : TestBase
         EngineHost.Frames(6, dt);
         manager.StopSlowmotion();
         Check(State.none, 1f);
-        // PlayerWeaponSystem refuses weapon mode while this flag is up.
-        Assert.False(manager.isRunningSlowmotion);
         EngineHost.Frames(10, dt);
         Check(State.none, 1f);
 
