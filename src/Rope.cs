@@ -22,6 +22,7 @@ public class Rope : MonoBehaviour
             ropePieces[i-1] = transform.GetChild(i).GetComponent<Rigidbody>();
         }
         ConfigureRopeMass();
+        GameEvents.RegisterEvent(GameEvent.on_restart, LevelReset);
 
         // Start poses are captured after masses are set, and LevelReset restores these poses.
         ropePiecesInfo = new TransformState[ropePieces.Length];

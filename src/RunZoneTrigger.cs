@@ -50,6 +50,7 @@ public class RunZoneTrigger : MonoBehaviour
     private void Initialize()
     {
         GameEvents.RegisterEvent(GameEvent.on_start_motion, OnStartMotion);
+        GameEvents.RegisterEvent(GameEvent.on_restart, LevelReset);
         // Needs the game controller and the player ragdoll to exist already, because both feet are
         // looked up by limb name.
         StickmanSkeletonLimb[] limbs = GameControllerBase.instance.stickmanPlayer.physicsAnimationController.animationController.GetSkeletonLimbs();

@@ -8,6 +8,7 @@ public class Swings : MonoBehaviour {
 
     void Start()
     {
+        GameEvents.RegisterEvent(GameEvent.on_restart, LevelReset);
         // Start poses are recorded once, so LevelReset puts pieces back where they were at start.
         swingsPiecesInfo = new TransformState[swingsPieces.Length];
         for (int i = 0; i < swingsPieces.Length; i++)
