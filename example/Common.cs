@@ -158,6 +158,8 @@ public static class Common
         Build.Button("restart_hard", t, gc.RestartLevelHard, "Restart level");
         Build.Button("main_menu", t, gc.GotoMainMenu, "Main menu");
         Build.Button("skip_level", t, gc.SkipLevel, "Skip level");
+        // No code reads the stunt shop's cells ("stunt_cell_<id>"), so the level's stunt button plays a fixed stunt.
+        Build.Button("stunt", t, () => p.ActivateStunt(Shops.stunts[0].code), "Stunt");
         return ui;
     }
 

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 // Does Unity's part: reads one command a line and drives the engine with it.
-//   load NAME | frames N | key KEY down|up | tap X Y (world point) | release | click NAME | show
+//   load NAME | frames N | key KEY down|up | tap X Y (world point) | press NAME (held) | move NAME | release [NAME] | click NAME | show
 public static class Program
 {
     public static void Main()
@@ -49,11 +49,20 @@ public static class Program
                 EngineHost.Press(Camera.main.WorldToScreenPoint(new Vector3(Number(args[1]), Number(args[2]), 0f)));
                 break;
             case "release":
-                EngineHost.Release();
+                EngineHost.Release(args.Length > 1 ? Scenes.Find(args[1]) : null);
+                break;
+            case "move":
+                GameObject over = Scenes.Find(args[1]);
+                EngineHost.Move(over ? over.transform.position : Input.mousePosition, over);
                 break;
             case "click":
+            case "press":
                 GameObject target = Scenes.Find(args[1]);
-                if (target)
+                if (target && args[0] == "press")
+                {
+                    EngineHost.Press(Input.mousePosition, target);
+                }
+                else if (target)
                 {
                     EngineHost.Click(target);
                 }
@@ -93,6 +102,7 @@ public static class Program
         {
             screen += "  bar " + bar.name + ": " + F(bar.value) + "\n";
         }
+        screen += Shops.Show() + Killer.Show() + Parkour.Show();
         GameControllerBase gc = GameControllerBase.instance;
         StickmanPlayer player = StickmanPlayer.instance;
         return screen + "status: scene=" + SceneManager.GetActiveScene().name

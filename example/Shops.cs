@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
@@ -98,7 +100,7 @@ public static class Shops
                 {
                     data.itemsData[j].outfitPrefab = OutfitPrefab(item.name, outfit.limb);
                 }
-                ItemButton(shop, content.transform, id);
+                ItemButton(shop, content.transform, id, item.name);
             }
         }
         foreach (var renderer in shop.GetComponentsInChildren<CanvasRenderer>())
@@ -108,9 +110,9 @@ public static class Shops
         return shop;
     }
 
-    static void ItemButton(OutfitCanvasManager shop, Transform parent, int id)
+    static void ItemButton(OutfitCanvasManager shop, Transform parent, int id, string name)
     {
-        var button = Button("outfit_" + id, parent, null);
+        var button = Button("outfit_" + id, parent, null, name);
         var item = button.gameObject.AddComponent<OutfitItemButton>();
         button.onClick.AddListener(item.HandleClick);
         item.manager = shop;
@@ -182,7 +184,7 @@ public static class Shops
         {
             indicator.skillIndicators[i] = Graphic<Image>("level_" + i, indicator.transform);
         }
-        indicator.lockedSkillColor = Color.gray;
+        indicator.lockedSkillColor = new Color(0.5f, 0.5f, 0.5f);
         indicator.unlockedSkillColor = Color.yellow;
         indicator.usedSkillColor = Color.green;
         indicator.nextPrice = Text(name + "_price", indicator.transform);
@@ -209,8 +211,9 @@ public static class Shops
             button.stuntName = stunt.code;
             button.stuntImage = image;
             button.buttonDragRoot = (RectTransform)image.transform;
+            button.returnToPositionSpeed = 3000f;
             button.returnToPositionMotionCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-            button.statesColor = new StuntButtonStatesColors { lockedColor = Color.gray, unlockedColor = Color.white, equipedColor = Color.green };
+            button.statesColor = new StuntButtonStatesColors { lockedColor = new Color(0.5f, 0.5f, 0.5f), unlockedColor = Color.white, equipedColor = Color.green };
             button.lockImage = Graphic<Image>("lock", image.transform);
             button.lockImage.gameObject.SetActive(stunt.locked);
             button.notificationImage = Graphic<Image>("new", image.transform);
@@ -264,11 +267,53 @@ public static class Shops
         var coins = group.AddComponent<RandomCoins>();
         coins.randomSlots = new[] { Text("coin_0", group.transform), Text("coin_1", group.transform), Text("coin_2", group.transform) };
         coins.totalRewardText = Text("coins_total", group.transform);
-        coins.notSetColor = Color.gray;
+        coins.notSetColor = new Color(0.5f, 0.5f, 0.5f);
         coins.setColor = Color.yellow;
         coins.audioSource = group.AddComponent<AudioSource>();
         coins.coinRollSound = Clip("coin-roll");
         coins.coinWinSound = Clip("coin-win");
         return coins;
     }
+
+    // What the menu and the shops show besides texts and bars: worn outfit pieces, skill levels,
+    // stunt cells, the player's animation, spawned props, the menu's follow target and the scene
+    // transition.
+    public static string Show()
+    {
+        string screen = "";
+        foreach (var worn in Object.FindObjectsOfType<OutfitItem>().Where(i => i.currentLimbParent).GroupBy(i => Root(i.currentLimbParent).name))
+        {
+            screen += "  worn by " + worn.Key + ": " + string.Join(", ", worn.Select(i => i.name.Replace("(Clone)", ""))) + "\n";
+        }
+        foreach (var skill in Object.FindObjectsOfType<SkillIndicator>().Where(Scenes.Visible))
+        {
+            screen += "  " + skill.name + ": " + string.Join(" ", skill.skillIndicators.Select(i => i.color.Equals(skill.usedSkillColor) ? "used" : i.color.Equals(skill.unlockedSkillColor) ? "owned" : "locked")) + "\n";
+        }
+        foreach (var cell in Object.FindObjectsOfType<ShopStuntInventoryCell>().Where(Scenes.Visible))
+        {
+            screen += "  " + cell.name + ": " + (cell.isBlocked ? "blocked" : cell.currentCellStunt) + "\n";
+        }
+        foreach (var prop in Object.FindObjectsOfType<Rigidbody>().Where(b => b.name.StartsWith("Spawn")))
+        {
+            screen += "  prop " + prop.name + " at " + At(prop.transform.position) + "\n";
+        }
+        string animation = StickmanPlayer.instance ? StickmanPlayer.instance.physicsAnimationController.animationController.animator.currentState : null;
+        if (animation != null)
+        {
+            screen += "  player animation: " + animation + "\n";
+        }
+        if (GameControllerBase.instance is MainMenuGC menu)
+        {
+            screen += "  follow target at " + At(menu.playerFollowTarget.position) + "\n";
+        }
+        foreach (var transition in Object.FindObjectsOfType<SceneTransitionCanvas>())
+        {
+            screen += "  transition: " + transition.animator.currentState + "\n";
+        }
+        return screen;
+    }
+
+    static Transform Root(Transform t) => t.parent ? Root(t.parent) : t;
+
+    static string At(Vector3 p) => string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", p.x, p.y, p.z);
 }

@@ -19,6 +19,9 @@ public static class Play
 
     public static GameObject Find(string name) => Scenes.Find(name);
 
+    // The text of the active Text object with that name.
+    public static string Text(string name) => Find(name).GetComponent<Text>().text;
+
     // Every visible text, one a line.
     public static string Texts()
     {
