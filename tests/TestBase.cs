@@ -10,7 +10,7 @@ public abstract class TestBase
 {
     protected TestBase()
     {
-        EngineHost.prefsPath = Path.Combine(Path.GetTempPath(), "stickman-test-prefs.txt");
+        EngineHost.prefsPath = Path.Combine(Path.GetTempPath(), "stickman-test-prefs-" + Environment.ProcessId + ".txt");
         EngineHost.Reset();
         GameEvents.UnregisterAllEvents();
         Scenes.Register();
