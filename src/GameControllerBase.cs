@@ -73,8 +73,6 @@ public abstract class GameControllerBase : MonoBehaviour
 
     protected virtual void Start()
     {
-        CanvasManager.instance.inGameCanvasController.SetLifesCount(playerLifesCount, maxPlayerLifesCount);
-        CanvasManager.instance.inGameCanvasController.UpdateMoneyText();
     }
 
     public virtual void OnStartGameplay()

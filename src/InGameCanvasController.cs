@@ -44,6 +44,12 @@ public class InGameCanvasController : MonoBehaviour
         weaponGroup.SetActive(show);
     }
 
+    private void Start()
+    {
+        SetLifesCount(GameControllerBase.instance.playerLifesCount, GameControllerBase.instance.maxPlayerLifesCount);
+        UpdateMoneyText();
+    }
+
     // While held, the rotate buttons aim the player's weapon and turn the jump arrow of a run zone.
     private void Update()
     {
