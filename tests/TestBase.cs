@@ -5,8 +5,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from a fresh engine, fresh PlayerPrefs and the example's registered scenes.
-public abstract class TestBase
+// Each test starts from a fresh engine, fresh PlayerPrefs and the example's registered scenes,
+// and fails if the engine caught an exception from the game's code.
+public abstract class TestBase : IDisposable
 {
     protected TestBase()
     {
@@ -14,5 +15,10 @@ public abstract class TestBase
         EngineHost.Reset();
         GameEvents.UnregisterAllEvents();
         Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Assert.Equal(0, EngineHost.errors);
     }
 }
