@@ -104,10 +104,7 @@ public abstract class GameControllerBase : MonoBehaviour
     // The subclasses load the menu scene after this.
     public virtual void GotoMainMenu()
     {
-        SinglentonMonoBehaviour<UIFader>.instance.StopFade();
-        SinglentonMonoBehaviour<SlowmotionManager>.instance.StopSlowmotion();
-        GameEvents.UnregisterAllEvents();
-        SinglentonMonoBehaviour<CoroutineManager>.instance.StopAllCoroutines();
+        LeaveScene();
     }
 
     // The subclasses reload the scene after this; pending result callbacks must not reach it.
@@ -155,12 +152,18 @@ public abstract class GameControllerBase : MonoBehaviour
 
     public void NextLevel()
     {
+        LeaveScene();
+
+        // Scenes are "parkour_N" / "killer_N" with N = id + 1, so the next level is id + 2.
+        SceneTransitionCanvas.instance.LoadScene(GetGameType() + "_" + (levelData.id + 2));
+    }
+
+    // Nothing of this scene may run on in the next one: fades, slow motion, events, delayed actions.
+    void LeaveScene()
+    {
         SinglentonMonoBehaviour<UIFader>.instance.StopFade();
         SinglentonMonoBehaviour<SlowmotionManager>.instance.StopSlowmotion();
         GameEvents.UnregisterAllEvents();
         SinglentonMonoBehaviour<CoroutineManager>.instance.StopAllCoroutines();
-
-        // Scenes are "parkour_N" / "killer_N" with N = id + 1, so the next level is id + 2.
-        SceneTransitionCanvas.instance.LoadScene(GetGameType() + "_" + (levelData.id + 2));
     }
 }
