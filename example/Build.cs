@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -65,6 +66,9 @@ public static class Build
         box.AddComponent<SpriteRenderer>().sprite = Sprite();
         return box.AddComponent<BoxCollider>();
     }
+
+    // A number as show prints it.
+    public static string F(float value) => value.ToString("0.00", CultureInfo.InvariantCulture);
 
     public static Sprite Sprite() => new Sprite(new Rect(64f, 64f));
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using BraneNor.WeaponIK;
 using UnityEngine;
 using static Build;
@@ -125,5 +124,4 @@ public static class Killer
             + "  camera: size " + F(camera.orthographicSize) + " at " + F(camera.transform.position.x) + ", " + F(camera.transform.position.y) + "\n";
     }
 
-    static string F(float value) => value.ToString("0.00", CultureInfo.InvariantCulture);
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -236,8 +235,6 @@ public static class Parkour
         foreach (var swings in Object.FindObjectsOfType<Swings>()) screen += "  swings: seat at " + At(swings.swingsPieces[2].position) + (swings.swingsPieces[2].isKinematic ? "" : ", swinging") + "\n";
         return screen;
     }
-
-    static string F(float value) => value.ToString("0.00", CultureInfo.InvariantCulture);
 
     static string At(Vector3 p) => F(p.x) + ", " + F(p.y);
 }

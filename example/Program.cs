@@ -82,8 +82,6 @@ public static class Program
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    static string F(float value) => value.ToString("0.00", CultureInfo.InvariantCulture);
-
     // What a player sees: visible texts (a button's label as [button]), the bars, and the game status.
     public static string Screen()
     {
@@ -96,11 +94,11 @@ public static class Program
         CanvasManager canvas = CanvasManager.instance;
         if (canvas && canvas.inGameCanvasController.gameObject.activeInHierarchy)
         {
-            screen += "  bar health: " + F(canvas.inGameCanvasController.healthBarValue) + "\n";
+            screen += "  bar health: " + Build.F(canvas.inGameCanvasController.healthBarValue) + "\n";
         }
         foreach (OutfitBarPropertyDisplayer bar in UnityEngine.Object.FindObjectsOfType<OutfitBarPropertyDisplayer>().Where(Scenes.Visible))
         {
-            screen += "  bar " + bar.name + ": " + F(bar.value) + "\n";
+            screen += "  bar " + bar.name + ": " + Build.F(bar.value) + "\n";
         }
         screen += Shops.Show() + Killer.Show() + Parkour.Show();
         GameControllerBase gc = GameControllerBase.instance;
@@ -108,6 +106,6 @@ public static class Program
         return screen + "status: scene=" + SceneManager.GetActiveScene().name
             + (gc ? " state=" + gc.GetGameState() + " result=" + gc.GetGameResult() + " lives=" + gc.playerLifesCount + "/" + gc.maxPlayerLifesCount : "")
             + " money=" + SinglentonMonoBehaviour<GameData>.instance.money
-            + (player ? " health=" + F(player.health) : "") + "\n";
+            + (player ? " health=" + Build.F(player.health) : "") + "\n";
     }
 }
