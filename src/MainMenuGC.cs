@@ -45,6 +45,7 @@ public class MainMenuGC : GameControllerBase
     protected override void Start()
     {
         base.Start();
+        SceneTransitionCanvas.instance.DisableTransition();
 
         startPosition = playerFollowTarget.position;
         StartCoroutine(playerTargetFollow());
