@@ -348,7 +348,7 @@ public class StickmanPlayer : MonoBehaviour
     int isGrabbingMultiplier = physicsAnimationController.physicsController.isGrabbing ? -1 : 1;
     // Negated so that A (-1) and D (1) map to the sign the physics controller expects; air and
     // ground get separate strengths.
-    physicsAnimationController.physicsController.ApplyTorque(airTorqueForce * -direction * isGrabbingMultiplier, groundTorqueForce * -direction* isGrabbingMultiplier);
+    physicsAnimationController.physicsController.ApplyTorque(airTorqueForce * -direction * isGrabbingMultiplier * abilityRotationForcePercent, groundTorqueForce * -direction* isGrabbingMultiplier * abilityRotationForcePercent);
   }
 
   public void ActivateStunt(string stuntName)
