@@ -126,6 +126,7 @@ public static class Common
         var vote = Build.Panel("vote", canvas, false).AddComponent<VoteDialog>();
         canvasManager.voteDialog = vote;
         Build.Text("vote_text", vote.transform, "Enjoying the game? Rate it!");
+        Build.Button("vote_rate", vote.transform, vote.Vote, "Rate");
         Build.Button("vote_close", vote.transform, () => vote.gameObject.SetActive(false), "Later");
 
         canvasManager.abilitiesCanvas = Build.Panel("abilities", canvas).AddComponent<AbilitiesCanvas>();

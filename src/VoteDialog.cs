@@ -11,4 +11,12 @@ public class VoteDialog : MonoBehaviour
     {
         gameObject.SetActive(true);
     }
+
+    // The rate button: the vote is kept, so later wins show the interstitial again.
+    public void Vote()
+    {
+        PlayerPrefs.SetInt("player_voted", 1);
+        PlayerPrefs.Save();
+        gameObject.SetActive(false);
+    }
 }
