@@ -27,8 +27,7 @@ public static class Shops
     };
     public const int stuntCellPrice = 300;
 
-    // The outfit shop stays active but invisible (alpha 0) until opened: OutfitCanvasManager.Initialize,
-    // run by the player in every scene, collects the item buttons of active groups only.
+    // The outfit shop stays active but invisible (alpha 0) until opened; only the first type group is shown.
     public static OutfitCanvasManager Outfit(Transform canvas)
     {
         var shop = Panel("outfit", canvas).AddComponent<OutfitCanvasManager>();
@@ -76,7 +75,7 @@ public static class Shops
         {
             int type = i;
             var outfit = outfits[i];
-            var group = Panel("outfit_group_" + i, t);
+            var group = Panel("outfit_group_" + i, t, i == 0);
             shop.itemTypeGroups[i] = group;
             shop.scrollRects[i] = group.AddComponent<ScrollRect>();
             var content = Panel("content", group.transform);

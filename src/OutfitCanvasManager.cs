@@ -144,7 +144,7 @@ public class OutfitCanvasManager : MonoBehaviour
         {
             // Buttons are gathered from every group, including inactive ones, so GetButton can
             // find items outside the visible type.
-            buttons.AddRange(itemTypeGroups[i].GetComponentsInChildren<OutfitItemButton>());
+            buttons.AddRange(itemTypeGroups[i].GetComponentsInChildren<OutfitItemButton>(true));
         }
 
         outfitItemButtons = buttons.ToArray();

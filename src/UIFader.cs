@@ -35,7 +35,7 @@ public class UIFader : SinglentonMonoBehaviour<UIFader>
             settings.fadeGroupRoot.SetActive(true);
         }
 
-        List<CanvasRenderer> renderers = new List<CanvasRenderer>(settings.fadeGroupRoot.GetComponentsInChildren<CanvasRenderer>());
+        List<CanvasRenderer> renderers = new List<CanvasRenderer>(settings.fadeGroupRoot.GetComponentsInChildren<CanvasRenderer>(true));
         if (settings.fadeExceptions != null)
         {
             foreach (CanvasRenderer exception in settings.fadeExceptions)

@@ -73,22 +73,22 @@ namespace UnityEngine
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
 
-        // Like Unity's default, components of inactive objects are left out.
-        public T[] GetComponentsInChildren<T>()
+        // Like Unity's default, components of inactive objects are left out unless includeInactive.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
-            Collect(found);
+            Collect(found, includeInactive);
             return found.ToArray();
         }
 
-        void Collect<T>(List<T> found)
+        void Collect<T>(List<T> found, bool includeInactive)
         {
-            if (activeInHierarchy)
+            if (activeInHierarchy || includeInactive)
             {
                 found.AddRange(comps.OfType<T>());
                 foreach (Transform child in tr.children)
                 {
-                    child.go.Collect(found);
+                    child.go.Collect(found, includeInactive);
                 }
             }
         }
