@@ -28,8 +28,12 @@ public class CanvasManager : MonoBehaviour
         _instance = this;
     }
 
+    // A result sequence still pending from before a soft restart leaves the new try's UI alone.
     public void ActivateInGameCanvas(bool activate)
     {
-        inGameCanvasController.gameObject.SetActive(activate);
+        if (activate || GameControllerBase.instance.GetGameState() == GameState.after_gameplay)
+        {
+            inGameCanvasController.gameObject.SetActive(activate);
+        }
     }
 }

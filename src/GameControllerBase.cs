@@ -113,11 +113,11 @@ public abstract class GameControllerBase : MonoBehaviour
         SinglentonMonoBehaviour<CoroutineManager>.instance.StopAllCoroutines();
     }
 
-    // A soft restart plays the level again: the result is cleared, a pending result screen is
-    // dropped and the in-game UI comes back. The subclasses then use up a life and reset the props.
+    // A soft restart plays the level again: a running slow motion ends, the result is cleared and
+    // the in-game UI comes back. The subclasses then use up a life and reset the props.
     public virtual void RestartLevel()
     {
-        SinglentonMonoBehaviour<CoroutineManager>.instance.StopAllCoroutines();
+        SinglentonMonoBehaviour<SlowmotionManager>.instance.StopSlowmotion();
         SetGameResult(GameResult.none);
         CanvasManager.instance.gameResultCanvas.gameObject.SetActive(false);
         CanvasManager.instance.ActivateInGameCanvas(true);

@@ -9,6 +9,11 @@ public class GameResultCanvas : MonoBehaviour
 
     public void ShowGameResult(GameResult result, GameType type)
     {
+        // Not after a soft restart that came before the screen.
+        if (GameControllerBase.instance.GetGameState() != GameState.after_gameplay)
+        {
+            return;
+        }
         gameObject.SetActive(true);
 
         bool win = result == GameResult.win;

@@ -70,10 +70,12 @@ public class RunZoneTrigger : MonoBehaviour
 
     /// <summary>
     /// Same setup as Initialize but without registering the event again, so a soft restart does not
-    /// add a second handler.
+    /// add a second handler; the zone and its arrow start over as a fresh one.
     /// </summary>
     public void LevelReset()
     {
+        state = RunZoneState.none;
+        runJumpDirectionArrow.ActivateArrow(false);
         StickmanSkeletonLimb[] limbs = GameControllerBase.instance.stickmanPlayer.physicsAnimationController.animationController.GetSkeletonLimbs();
 
         List<Transform> detectTargets = new List<Transform>();

@@ -67,12 +67,12 @@ public class SlowmotionManager : SinglentonMonoBehaviour<SlowmotionManager> {
    {
        if (currentSlowmotionCoroutine != null)
        {
-           // Restores timeScale to 1 rather than the value saved at start, and leaves
-           // isRunningSlowmotion unchanged.
+           // Restores timeScale to 1 rather than the value saved at start.
            StopCoroutine(currentSlowmotionCoroutine);
            currentSlowmotionCoroutine = null;
            state = SlowmotionState.none;
            Time.timeScale = 1;
+           isRunningSlowmotion = false;
        }
    }
 		
