@@ -159,8 +159,11 @@ public static class Common
         Build.Button("restart_hard", t, gc.RestartLevelHard, "Restart level");
         Build.Button("main_menu", t, gc.GotoMainMenu, "Main menu");
         Build.Button("skip_level", t, gc.SkipLevel, "Skip level");
-        // No code reads the stunt shop's cells ("stunt_cell_<id>"), so the level's stunt button plays a fixed stunt.
-        Build.Button("stunt", t, () => p.ActivateStunt(Shops.stunts[0].code), "Stunt");
+        for (int i = 0; i < Shops.stuntCells; i++)
+        {
+            int cell = i;
+            Build.Button("stunt_" + i, t, () => ui.ActivateStunt(cell), "Stunt " + (i + 1));
+        }
         return ui;
     }
 

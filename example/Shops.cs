@@ -26,6 +26,7 @@ public static class Shops
         ("split", "Split", "Spread the legs mid-flight", true),
     };
     public const int stuntCellPrice = 300;
+    public const int stuntCells = 3;
 
     // The outfit shop stays active but invisible (alpha 0) until opened; only the first type group is shown.
     public static OutfitCanvasManager Outfit(Transform canvas)
@@ -219,7 +220,7 @@ public static class Shops
             Text("label", image.transform, stunt.title);
             shop.stuntButtons.Add(button);
         }
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < stuntCells; i++)
         {
             var cell = UI<Image>("cell_" + i, t, new Vector2(-200f + 300f * i, 0f)).gameObject.AddComponent<ShopStuntInventoryCell>();
             cell.manager = shop;

@@ -65,6 +65,16 @@ public class InGameCanvasController : MonoBehaviour
         }
     }
 
+    // A stunt button plays the stunt saved in its cell of the stunt shop; an empty cell plays nothing.
+    public void ActivateStunt(int cellID)
+    {
+        string stuntName = StuntShopManager.GetCellStunt(cellID);
+        if (stuntName != ShopStuntInventoryCell.emptyCellStunt)
+        {
+            GameControllerBase.instance.stickmanPlayer.ActivateStunt(stuntName);
+        }
+    }
+
     public void ResetWeaponRotationButtonStates()
     {
         foreach (var button in new[] { rotateLeftButton, rotateRightButton })

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Drag and drop of stunt buttons into inventory cells. Saved in PlayerPrefs: "stunt_cell_slot_ID"
-/// is 1 once cell ID is bought, "stunt_cell_ID" is the index in stuntButtons + 1 of the stunt in
-/// cell ID (0 = empty).
+/// is 1 once cell ID is bought, "stunt_cell_ID" is the name of the stunt in cell ID, which a level's
+/// stunt button plays.
 /// </summary>
 public class StuntShopManager : MonoBehaviour
 {
@@ -35,11 +35,11 @@ public class StuntShopManager : MonoBehaviour
         {
             cell.SetCellBlocked(cell.isBlocked && PlayerPrefs.GetInt("stunt_cell_slot_" + cell.cellID, 0) == 0);
             cell.ClearStunt();
-            int stuntIndex = PlayerPrefs.GetInt("stunt_cell_" + cell.cellID, 0) - 1;
-            if (!cell.isBlocked && stuntIndex >= 0 && stuntIndex < stuntButtons.Count)
+            ShopStuntButton button = GetStuntButton(GetCellStunt(cell.cellID));
+            if (!cell.isBlocked && button != null)
             {
-                SetToCell(stuntButtons[stuntIndex], cell);
-                stuntButtons[stuntIndex].InstantlyReturnToCellPosition();
+                SetToCell(button, cell);
+                button.InstantlyReturnToCellPosition();
             }
         }
 
@@ -124,6 +124,11 @@ public class StuntShopManager : MonoBehaviour
         {
             hoveredCell = null;
         }
+    }
+
+    public static string GetCellStunt(int cellID)
+    {
+        return PlayerPrefs.GetString("stunt_cell_" + cellID, ShopStuntInventoryCell.emptyCellStunt);
     }
 
     public ShopStuntButton GetStuntButton(string stuntName)
@@ -215,7 +220,7 @@ public class StuntShopManager : MonoBehaviour
         dragedStuntButton = null;
         foreach (ShopStuntInventoryCell cell in stuntCells)
         {
-            PlayerPrefs.SetInt("stunt_cell_" + cell.cellID, stuntButtons.IndexOf(GetStuntButton(cell.currentCellStunt)) + 1);
+            PlayerPrefs.SetString("stunt_cell_" + cell.cellID, cell.currentCellStunt);
         }
         PlayerPrefs.Save();
     }

@@ -190,9 +190,11 @@ public class ShopJobTests : TestBase
         Assert.Contains("cell_0: none\n", Program.Screen());
         Assert.Contains("cell_2: frontflip\n", Program.Screen());
 
-        // A level's stunt button plays its stunt.
+        // A level's stunt buttons play the stunts of their cells; an empty cell plays nothing.
         Play.Load("parkour_1");
-        Play.Click("stunt");
-        Assert.Contains("player animation: backflip\n", Program.Screen());
+        Play.Click("stunt_0");
+        Assert.DoesNotContain("player animation", Program.Screen());
+        Play.Click("stunt_2");
+        Assert.Contains("player animation: frontflip\n", Program.Screen());
     }
 }

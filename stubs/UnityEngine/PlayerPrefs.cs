@@ -22,7 +22,15 @@ namespace UnityEngine
                     {
                         foreach (string[] p in File.ReadAllLines(EngineHost.prefsPath).Select(l => l.Split('\t')).Where(p => p.Length == 3))
                         {
-                            values[p[0]] = p[1] == "i" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
+                            values[p[0]] = p[2];
+                            if (p[1] == "i")
+                            {
+                                values[p[0]] = int.Parse(p[2], CultureInfo.InvariantCulture);
+                            }
+                            else if (p[1] == "f")
+                            {
+                                values[p[0]] = float.Parse(p[2], CultureInfo.InvariantCulture);
+                            }
                         }
                     }
                 }
@@ -38,9 +46,23 @@ namespace UnityEngine
 
         public static void SetFloat(string key, float value) => Values[key] = value;
 
+        public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+
+        public static void SetString(string key, string value) => Values[key] = value;
+
         public static void Save()
         {
-            File.WriteAllLines(EngineHost.prefsPath, Values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : "f") + "\t" + ((System.IFormattable)kv.Value).ToString(null, CultureInfo.InvariantCulture)));
+            File.WriteAllLines(EngineHost.prefsPath, Values.Select(kv => kv.Key + "\t" + Tag(kv.Value) + "\t" + string.Format(CultureInfo.InvariantCulture, "{0}", kv.Value)));
+        }
+
+        // i, f or s: how Values reads the value back.
+        static string Tag(object value)
+        {
+            if (value is string)
+            {
+                return "s";
+            }
+            return value is int ? "i" : "f";
         }
 
         internal static void Clear()
