@@ -68,6 +68,24 @@ public class KillerJobTests : TestBase
     }
 
     [Fact]
+    public void SoftRestartDuringTheDeathSlowmotionEndsItAndTheWeaponWorksWithNoLoseScreen()
+    {
+        Play.Load("killer_3");
+        Jump(-10f, 0f);
+        Until(() => GameControllerBase.instance.GetGameResult() == GameResult.lose, 60);
+        EngineHost.Frames(20);
+        Play.Click("restart");
+        EngineHost.Frames(5);
+        Assert.Equal(1f, Time.timeScale);
+        Play.Click("weapon");
+        EngineHost.Frames(30);
+        Assert.NotNull(Play.Find("weapon_group"));
+        EngineHost.Frames(150);
+        Assert.Null(Play.Find("result"));
+        Assert.NotNull(Play.Find("ingame"));
+    }
+
+    [Fact]
     public void EnemyAimsAtThePlayersHeadAndShootsOnceThePlayerJumped()
     {
         Play.Load("killer_1");

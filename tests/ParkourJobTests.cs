@@ -73,8 +73,8 @@ public class ParkourJobTests : TestBase
         Assert.True(v.x > 3f && v.y > 0f);
     }
 
-    [Fact]
-    public void HoldingAOrDTurnsTheRagdollInTheAir()
+    // Jump up, then hold D for 10 frames: the turn in degrees (negative).
+    static float TurnWithD()
     {
         Play.Load("parkour_1");
         JumpAt(1f, 8f);
@@ -84,13 +84,24 @@ public class ParkourJobTests : TestBase
         EngineHost.SetKey(KeyCode.D, true);
         EngineHost.Frames(10);
         EngineHost.SetKey(KeyCode.D, false);
-        float afterD = spine.rotation.eulerAngles.z;
-        Assert.True(Mathf.DeltaAngle(start, afterD) < -5f);
+        return Mathf.DeltaAngle(start, spine.rotation.eulerAngles.z);
+    }
+
+    [Fact]
+    public void HoldingAOrDTurnsTheRagdollInTheAirAndTheRotateSkillTurnsHarder()
+    {
+        float turn = TurnWithD();
+        Assert.True(turn < -5f);
         // A first stops the turn D gave, then turns the other way.
+        Transform spine = Limb("spine0").transform;
+        float afterD = spine.rotation.eulerAngles.z;
         EngineHost.SetKey(KeyCode.A, true);
         EngineHost.Frames(40);
         EngineHost.SetKey(KeyCode.A, false);
         Assert.True(Mathf.DeltaAngle(afterD, spine.rotation.eulerAngles.z) > 5f);
+
+        PlayerPrefs.SetFloat("rotate_force_level", 2f);
+        Assert.True(TurnWithD() < turn * 1.5f);
     }
 
     [Fact]
@@ -116,6 +127,11 @@ public class ParkourJobTests : TestBase
         RunAndJump("parkour_13");
         EngineHost.Frames(150);
         Assert.Contains("Rate it!", Play.Texts());
+        Play.Click("vote_rate");
+        Assert.DoesNotContain("Rate it!", Play.Texts());
+        RunAndJump("parkour_13");
+        EngineHost.Frames(150);
+        Assert.DoesNotContain("Rate it!", Play.Texts());
     }
 
     [Fact]
@@ -169,6 +185,23 @@ public class ParkourJobTests : TestBase
         Play.Click("main_menu");
         EngineHost.Frames(40);
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        Assert.Contains("transition: transition-disable\n", Program.Screen());
+    }
+
+    [Fact]
+    public void SoftRestartInTheRunZoneEndsItsSlowmotionAndTheZoneStartsOver()
+    {
+        Play.Load("parkour_1");
+        Play.Click("run");
+        EngineHost.Frames(100);
+        Play.Click("restart");
+        EngineHost.Frames(1);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(GameState.before_start, Gc.GetGameState());
+        Assert.False(Common.runJumpArrow.arrowObject.gameObject.activeSelf);
+        RunAndJump();
+        EngineHost.Frames(150);
+        Assert.Equal(GameResult.win, Gc.GetGameResult());
     }
 
     [Fact]

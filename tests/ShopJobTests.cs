@@ -21,7 +21,10 @@ public class ShopJobTests : TestBase
         Play.Load("menu");
         Play.Click("open_outfit");
         EngineHost.Frames(20);
+        // Only the first type's items show, and a locked item shows its Buy button.
+        Assert.DoesNotContain("Vest", Play.Texts());
         Play.Click("outfit_1");
+        Assert.Contains("Buy", Play.Texts().Split('\n'));
         Assert.Equal("Cap", Play.Text("outfit_name"));
         Assert.Equal("100$", Play.Text("outfit_price"));
         Assert.Equal("0.20", Play.Text("agility"));
