@@ -70,6 +70,9 @@ public static class Build
     // A number as show prints it.
     public static string F(float value) => value.ToString("0.00", CultureInfo.InvariantCulture);
 
+    // A point on the game's plane.
+    public static string At(Vector3 p) => F(p.x) + ", " + F(p.y);
+
     public static Sprite Sprite() => new Sprite(new Rect(64f, 64f));
 
     public static AudioClip Clip(string name) => new AudioClip(name);

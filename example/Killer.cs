@@ -109,7 +109,8 @@ public static class Killer
         foreach (var enemy in Object.FindObjectsOfType<StickmanEnemy>())
         {
             var target = enemy.physicsAnimation.stickmanWeaponIK.currentIKTarget.target;
-            screen += "  " + enemy.name + ": " + (enemy.isDead ? "dead" : "health " + F(enemy.health) + (target ? ", aims at " + target.name : "")) + "\n";
+            string aim = target ? ", aims at " + target.name : "";
+            screen += "  " + enemy.name + ": " + (enemy.isDead ? "dead" : "health " + F(enemy.health) + aim) + "\n";
         }
         var player = StickmanPlayer.instance;
         if (screen == "" || !player)

@@ -220,21 +220,44 @@ public static class Parkour
         var spine = StickmanSkeletonUtils.GetPhysicsLimb(physics.physicsLimbs, "spine0").transform;
         var arrow = runZone.runJumpDirectionArrow.arrowObject;
         var camera = CameraFollow.instance.cam;
+        string screen = "  runner at " + At(player.physicsAnimationController.animationController.transform.position) + "\n";
         // The ragdoll is on, with its colliders, from a jump until a restart hands over to the runner again.
-        string screen = physics.gameObject.activeSelf && spine.GetComponent<Collider>().enabled
-            ? "  ragdoll at " + At(spine.position) + ", turned " + F(Mathf.DeltaAngle(0f, spine.rotation.eulerAngles.z)) + " deg" + (physics.isGrabbing ? ", holding on" : "") + (physics.physicsLimbs.Any(l => !l.hj) ? ", limbs split" : "") + "\n"
-            : "  runner at " + At(player.physicsAnimationController.animationController.transform.position) + "\n";
-        screen += "  run zone: " + runZone.state + (arrow.gameObject.activeSelf ? ", arrow " + F(arrow.rotation.eulerAngles.z) + " deg" : "") + "\n"
-            + (Time.timeScale < 1f ? "  slow motion: x" + F(Time.timeScale) + "\n" : "")
-            + "  camera: size " + F(camera.orthographicSize) + "\n";
-        foreach (var piston in Object.FindObjectsOfType<Piston>()) screen += "  piston: extension " + F(piston.pistonJoint.targetPosition.y) + "\n";
-        foreach (var ressort in Object.FindObjectsOfType<Ressort>()) screen += "  ressort: " + (ressort.platformJoint.useMotor ? "motor " + F(ressort.platformJoint.motor.targetVelocity) : ressort.activated ? "hit" : "ready") + "\n";
-        foreach (var barrel in Object.FindObjectsOfType<ExplosiveBarrel>()) screen += "  barrel at " + At(barrel.transform.position) + "\n";
-        foreach (var zip in Object.FindObjectsOfType<BraneNor.Map.Zipline>()) screen += "  zipline: grab at " + At(zip.ziplineWalkerT.position) + " on anchor " + zip.anchors.FindIndex(a => a.rb == zip.walker.connectedBody) + "\n";
-        foreach (var rope in Object.FindObjectsOfType<Rope>()) screen += "  rope: " + (rope.activated ? "let go" : "hanging") + ", end at " + At(rope.transform.GetChild(5).position) + "\n";
-        foreach (var swings in Object.FindObjectsOfType<Swings>()) screen += "  swings: seat at " + At(swings.swingsPieces[2].position) + (swings.swingsPieces[2].isKinematic ? "" : ", swinging") + "\n";
+        if (physics.gameObject.activeSelf && spine.GetComponent<Collider>().enabled)
+        {
+            screen = "  ragdoll at " + At(spine.position) + ", turned " + F(Mathf.DeltaAngle(0f, spine.rotation.eulerAngles.z)) + " deg";
+            screen += (physics.isGrabbing ? ", holding on" : "") + (physics.physicsLimbs.Any(l => !l.hj) ? ", limbs split" : "") + "\n";
+        }
+        screen += "  run zone: " + runZone.state + (arrow.gameObject.activeSelf ? ", arrow " + F(arrow.rotation.eulerAngles.z) + " deg" : "") + "\n";
+        if (Time.timeScale < 1f)
+        {
+            screen += "  slow motion: x" + F(Time.timeScale) + "\n";
+        }
+        screen += "  camera: size " + F(camera.orthographicSize) + "\n";
+        foreach (var piston in Object.FindObjectsOfType<Piston>())
+        {
+            screen += "  piston: extension " + F(piston.pistonJoint.targetPosition.y) + "\n";
+        }
+        foreach (var ressort in Object.FindObjectsOfType<Ressort>())
+        {
+            string state = ressort.activated ? "hit" : "ready";
+            screen += "  ressort: " + (ressort.platformJoint.useMotor ? "motor " + F(ressort.platformJoint.motor.targetVelocity) : state) + "\n";
+        }
+        foreach (var barrel in Object.FindObjectsOfType<ExplosiveBarrel>())
+        {
+            screen += "  barrel at " + At(barrel.transform.position) + "\n";
+        }
+        foreach (var zip in Object.FindObjectsOfType<BraneNor.Map.Zipline>())
+        {
+            screen += "  zipline: grab at " + At(zip.ziplineWalkerT.position) + " on anchor " + zip.anchors.FindIndex(a => a.rb == zip.walker.connectedBody) + "\n";
+        }
+        foreach (var rope in Object.FindObjectsOfType<Rope>())
+        {
+            screen += "  rope: " + (rope.activated ? "let go" : "hanging") + ", end at " + At(rope.transform.GetChild(5).position) + "\n";
+        }
+        foreach (var swings in Object.FindObjectsOfType<Swings>())
+        {
+            screen += "  swings: seat at " + At(swings.swingsPieces[2].position) + (swings.swingsPieces[2].isKinematic ? "" : ", swinging") + "\n";
+        }
         return screen;
     }
-
-    static string At(Vector3 p) => F(p.x) + ", " + F(p.y);
 }

@@ -286,7 +286,7 @@ public static class Shops
         }
         foreach (var skill in Object.FindObjectsOfType<SkillIndicator>().Where(Scenes.Visible))
         {
-            screen += "  " + skill.name + ": " + string.Join(" ", skill.skillIndicators.Select(i => i.color.Equals(skill.usedSkillColor) ? "used" : i.color.Equals(skill.unlockedSkillColor) ? "owned" : "locked")) + "\n";
+            screen += "  " + skill.name + ": " + string.Join(" ", skill.skillIndicators.Select(i => Level(skill, i.color))) + "\n";
         }
         foreach (var cell in Object.FindObjectsOfType<ShopStuntInventoryCell>().Where(Scenes.Visible))
         {
@@ -314,5 +314,12 @@ public static class Shops
 
     static Transform Root(Transform t) => t.parent ? Root(t.parent) : t;
 
-    static string At(Vector3 p) => "(" + F(p.x) + ", " + F(p.y) + ", " + F(p.z) + ")";
+    static string Level(SkillIndicator skill, Color color)
+    {
+        if (color.Equals(skill.usedSkillColor))
+        {
+            return "used";
+        }
+        return color.Equals(skill.unlockedSkillColor) ? "owned" : "locked";
+    }
 }
