@@ -10,7 +10,8 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current { get; } = new EventSystem();
 
-        public bool IsPointerOverGameObject() => over && over.activeInHierarchy;
+        // As in Unity, the object pressed this frame counts as under the pointer, even if the press hid it.
+        public bool IsPointerOverGameObject() => over && (over.activeInHierarchy || Input.began);
 
         internal static void Press(GameObject ui)
         {
