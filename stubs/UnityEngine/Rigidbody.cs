@@ -28,8 +28,11 @@ namespace UnityEngine
             transform.rotation = rot;
         }
 
+        // As in Unity, forces do not move kinematic bodies.
         public void AddForce(Vector3 force, ForceMode mode)
         {
+            if (isKinematic)
+                return;
             switch (mode)
             {
                 case ForceMode.Force:
