@@ -70,24 +70,13 @@ namespace UnityEngine
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
-        // Unity's critically damped spring, with overshoot guard along the move direction.
+        // Mathf's critically damped spring on each axis.
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            float dt = Time.deltaTime;
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float k = omega * dt;
-            float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-            Vector3 change = current - target;
-            Vector3 temp = (currentVelocity + change * omega) * dt;
-            currentVelocity = (currentVelocity - temp * omega) * exp;
-            Vector3 output = target + (change + temp) * exp;
-            if (Dot(target - current, output - target) > 0f)
-            {
-                output = target;
-                currentVelocity = new Vector3();
-            }
-            return output;
+            float x = Mathf.SmoothDamp(current.x, target.x, ref currentVelocity.x, smoothTime);
+            float y = Mathf.SmoothDamp(current.y, target.y, ref currentVelocity.y, smoothTime);
+            float z = Mathf.SmoothDamp(current.z, target.z, ref currentVelocity.z, smoothTime);
+            return new Vector3(x, y, z);
         }
 
         internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
