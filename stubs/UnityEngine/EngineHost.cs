@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class EngineHost
     {
         public static string prefsPath = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH") ?? "playerprefs.txt";
-        public static int screenWidth = 1920, screenHeight = 1080;
         // Exceptions the engine caught and logged (in messages and coroutines) since the last Reset.
         public static int errors;
 
@@ -36,8 +35,6 @@ namespace UnityEngine
             Input.pressed = false;
             Input.mousePosition = default;
             EventSystem.over = EventSystem.pressedOn = null;
-            screenWidth = 1920;
-            screenHeight = 1080;
             Physics.ResetState();
             PlayerPrefs.Clear();
             errors = 0;
@@ -66,8 +63,6 @@ namespace UnityEngine
             }
             events.Add((message, delay));
         }
-
-        public static void Step(float dt) => Core.Step(dt);
 
         public static void Frames(int count, float dt = 1f / 60f)
         {

@@ -51,10 +51,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         Escape = 27,
-        Space = 32,
         A = 97,
-        D = 100,
-        S = 115,
-        W = 119
+        D = 100
     }
 }

@@ -1,10 +1,10 @@
-// Stand-in for Unity's engine (UnityEngine): screen size, set by the host.
+// Stand-in for Unity's engine (UnityEngine): a fixed screen size.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width => EngineHost.screenWidth;
+        public static int width => 1920;
 
-        public static int height => EngineHost.screenHeight;
+        public static int height => 1080;
     }
 }
