@@ -7,8 +7,12 @@ namespace UnityEngine.UI
         public bool raycastTarget { get; set; } = true;
 
         private CanvasRenderer fadeTarget;
-        private float fadeFrom, fadeTo, fadeDuration, fadeElapsed;
-        private bool fadeUnscaled, fading;
+        private float fadeFrom;
+        private float fadeTo;
+        private float fadeDuration;
+        private float fadeElapsed;
+        private bool fadeUnscaled;
+        private bool fading;
         private float lastUnscaledTime;
 
         // Tweens the alpha of the object's CanvasRenderer, as Unity does, leaving color untouched.

@@ -21,7 +21,8 @@ namespace UnityEngine
 
         public Vector3 ClosestPoint(Vector3 position)
         {
-            Vector3 lo = min, hi = max;
+            Vector3 lo = min;
+            Vector3 hi = max;
             return new Vector3(Mathf.Clamp(position.x, lo.x, hi.x), Mathf.Clamp(position.y, lo.y, hi.y), Mathf.Clamp(position.z, lo.z, hi.z));
         }
     }

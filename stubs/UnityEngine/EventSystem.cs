@@ -6,7 +6,8 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem
     {
-        internal static GameObject over, pressedOn;
+        internal static GameObject over;
+        internal static GameObject pressedOn;
 
         public static EventSystem current { get; } = new EventSystem();
 

@@ -9,7 +9,8 @@ namespace UnityEngine
     {
         internal readonly List<Component> comps = new List<Component>();
         internal Transform tr;
-        internal bool keep, asset;
+        internal bool keep;
+        internal bool asset;
 
         public GameObject(string name) : this(name, false)
         {

@@ -5,8 +5,12 @@ namespace UnityEngine
 {
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        internal static bool pressed, began, ended, moved;
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        internal static bool pressed;
+        internal static bool began;
+        internal static bool ended;
+        internal static bool moved;
 
         public static Vector3 mousePosition { get; internal set; }
 

@@ -5,7 +5,9 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, isOn;
+        internal bool awoken;
+        internal bool started;
+        internal bool isOn;
 
         // Runs the routine up to its first yield at once, as Unity does.
         public Coroutine StartCoroutine(IEnumerator routine)

@@ -54,8 +54,10 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in Query(layerMask, c => true))
             {
-                float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-                Vector3 lo = c.min, hi = c.max;
+                float enter = float.NegativeInfinity;
+                float exit = float.PositiveInfinity;
+                Vector3 lo = c.min;
+                Vector3 hi = c.max;
                 Slab(ray.origin.x, ray.direction.x, lo.x, hi.x, ref enter, ref exit);
                 Slab(ray.origin.y, ray.direction.y, lo.y, hi.y, ref enter, ref exit);
                 Slab(ray.origin.z, ray.direction.z, lo.z, hi.z, ref enter, ref exit);
@@ -122,7 +124,8 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
+                    Collider a = colliders[i];
+                    Collider b = colliders[j];
                     if (a.gameObject == b.gameObject || ignored.Contains((a, b)) || !Overlaps(a.min, a.max, b.min, b.max))
                         continue;
                     if (!Moving(a.GetComponent<Rigidbody>()) && !Moving(b.GetComponent<Rigidbody>()))
@@ -138,7 +141,8 @@ namespace UnityEngine
             // Messages go out after the pair scan, so a handler that moves or destroys objects does not disturb it.
             foreach ((Collider a, Collider b) in begun)
             {
-                Collision forA = Describe(a, b), forB = Describe(b, a);
+                Collision forA = Describe(a, b);
+                Collision forB = Describe(b, a);
                 a.gameObject.SendMessage("OnCollisionEnter", forA);
                 b.gameObject.SendMessage("OnCollisionEnter", forB);
             }
@@ -150,7 +154,8 @@ namespace UnityEngine
         // body's mass, and one contact at the middle of the overlap with the normal pointing from other to self.
         private static Collision Describe(Collider self, Collider other)
         {
-            Rigidbody selfBody = self.GetComponent<Rigidbody>(), otherBody = other.GetComponent<Rigidbody>();
+            Rigidbody selfBody = self.GetComponent<Rigidbody>();
+            Rigidbody otherBody = other.GetComponent<Rigidbody>();
             Vector3 relative = (otherBody != null ? otherBody.velocity : new Vector3()) - (selfBody != null ? selfBody.velocity : new Vector3());
             float mass = Moving(selfBody) ? selfBody.mass : otherBody.mass;
 

@@ -5,7 +5,10 @@ namespace UnityEngine
 {
     public struct Quaternion
     {
-        internal float x, y, z, w;
+        internal float x;
+        internal float y;
+        internal float z;
+        internal float w;
 
         internal Quaternion(float x, float y, float z, float w)
         {
@@ -34,7 +37,9 @@ namespace UnityEngine
             get
             {
                 double sx = 2.0 * (w * x - y * z);
-                double ex, ey, ez;
+                double ex;
+                double ey;
+                double ez;
                 if (Math.Abs(sx) > 0.99999)
                 {
                     // Gimbal lock: fold the z turn into y.
