@@ -37,7 +37,10 @@ namespace UnityEngine
             }
             try
             {
-                m?.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
+                if (m != null)
+                {
+                    m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
+                }
             }
             catch (TargetInvocationException e)
             {
@@ -209,7 +212,14 @@ namespace UnityEngine
                 {
                     c.wait = e.Current;
                     c.frame = frame;
-                    c.until = c.wait is WaitForSeconds w ? Time.time + w.seconds : c.wait is WaitForSecondsRealtime r ? Time.unscaledTime + r.time : 0f;
+                    if (c.wait is WaitForSeconds w)
+                    {
+                        c.until = Time.time + w.seconds;
+                    }
+                    else if (c.wait is WaitForSecondsRealtime r)
+                    {
+                        c.until = Time.unscaledTime + r.time;
+                    }
                     return;
                 }
             }

@@ -16,7 +16,19 @@ namespace UnityEngine
 
         public static int touchCount => pressed || ended ? 1 : 0;
 
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { new Touch(ended ? TouchPhase.Ended : began ? TouchPhase.Began : moved ? TouchPhase.Moved : TouchPhase.Stationary) };
+        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { new Touch(phase) };
+
+        static TouchPhase phase
+        {
+            get
+            {
+                if (ended)
+                    return TouchPhase.Ended;
+                if (began)
+                    return TouchPhase.Began;
+                return moved ? TouchPhase.Moved : TouchPhase.Stationary;
+            }
+        }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
 

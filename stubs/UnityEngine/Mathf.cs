@@ -9,9 +9,9 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static float Clamp(float value, float min, float max) => value < min ? min : Math.Min(value, max);
 
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+        public static int Clamp(int value, int min, int max) => value < min ? min : Math.Min(value, max);
 
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
 

@@ -11,7 +11,13 @@ namespace UnityEngine
         public string name
         {
             get { return this is Component c ? c.go.nm : nm; }
-            set { if (this is Component c) c.go.nm = value; else nm = value; }
+            set
+            {
+                if (this is Component c)
+                    c.go.nm = value;
+                else
+                    nm = value;
+            }
         }
 
         // Like Unity, a destroyed object compares equal to null.

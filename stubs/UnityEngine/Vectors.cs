@@ -20,7 +20,7 @@ namespace UnityEngine
             get
             {
                 float m = (float)Math.Sqrt(sqrMagnitude);
-                return m > 1e-5f ? new Vector2(x / m, y / m) : new Vector2();
+                return m > 0.00001f ? new Vector2(x / m, y / m) : new Vector2();
             }
         }
 
@@ -62,7 +62,7 @@ namespace UnityEngine
             get
             {
                 float m = magnitude;
-                return m > 1e-5f ? this * (1f / m) : new Vector3();
+                return m > 0.00001f ? this * (1f / m) : new Vector3();
             }
         }
 

@@ -31,7 +31,10 @@ namespace ValdatixUtils.Monetization
         public void ShowRewarded(RewardedParams rewardedParams)
         {
             Console.WriteLine("[ads] rewarded " + rewardedParams.placement);
-            rewardedParams.callback?.Invoke(RewardedResult.complete);
+            if (rewardedParams.callback != null)
+            {
+                rewardedParams.callback(RewardedResult.complete);
+            }
         }
     }
 }
