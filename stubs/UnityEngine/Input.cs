@@ -5,14 +5,30 @@ namespace UnityEngine
 {
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        internal static bool pressed, began, ended, moved;
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        internal static bool pressed;
+        internal static bool began;
+        internal static bool ended;
+        internal static bool moved;
 
         public static Vector3 mousePosition { get; internal set; }
 
         public static int touchCount => pressed || ended ? 1 : 0;
 
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { new Touch(ended ? TouchPhase.Ended : began ? TouchPhase.Began : moved ? TouchPhase.Moved : TouchPhase.Stationary) };
+        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { new Touch(phase) };
+
+        static TouchPhase phase
+        {
+            get
+            {
+                if (ended)
+                    return TouchPhase.Ended;
+                if (began)
+                    return TouchPhase.Began;
+                return moved ? TouchPhase.Moved : TouchPhase.Stationary;
+            }
+        }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
 
@@ -51,10 +67,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         Escape = 27,
-        Space = 32,
         A = 97,
-        D = 100,
-        S = 115,
-        W = 119
+        D = 100
     }
 }
