@@ -97,11 +97,6 @@ public class StickmanPhysicsController : MonoBehaviour
         {
             var hj = limb.hj;
             var connected = hj.connectedBody;
-            if (connected != null && hj.autoConfigureConnectedAnchor)
-            {
-                // The stand-in joint does not configure itself: the connected anchor is this anchor seen from the connected body.
-                hj.connectedAnchor = LocalPoint(connected.transform, WorldPoint(limb.transform, hj.anchor));
-            }
             jointsSettings[limb] = HingeJointUtils.GetSettings(hj);
             if (connected == null) continue;
             var name = limb.GetLimbName();
@@ -133,7 +128,7 @@ public class StickmanPhysicsController : MonoBehaviour
                 Ungrab(false);
                 return;
             }
-            // No joint solver: the whole ragdoll hangs from the grab point, moving with it.
+            // The whole ragdoll hangs from the grab point by the holding hand and moves with it.
             Vector3 shift = grabLimb.grab.transform.position + grabLimb.offset - grabLimb.limb.transform.position;
             Vector3 velocity = grabLimb.grabBody != null ? grabLimb.grabBody.velocity : new Vector3();
             foreach (var limb in physicsLimbs)
@@ -151,9 +146,12 @@ public class StickmanPhysicsController : MonoBehaviour
         {
             var hand = StickmanSkeletonUtils.GetPhysicsLimb(physicsLimbs, limbName);
             if (hand == null || !IsLive(hand)) continue;
+            var handCollider = hand.GetComponent<Collider>();
             foreach (var grab in grabs)
             {
-                if (!Touches(hand.transform, grab.transform)) continue;
+                // The hand touches the grab when its collider overlaps the grab's box.
+                var inGrab = Physics.OverlapBox(grab.transform.position, grab.transform.lossyScale * 0.5f, grab.transform.rotation, ~0);
+                if (Array.IndexOf(inGrab, handCollider) < 0) continue;
                 if (grab == releasedGrab)
                 {
                     touchesReleased = true;
@@ -261,14 +259,14 @@ public class StickmanPhysicsController : MonoBehaviour
         }
     }
 
-    // The stand-in has no joint solver, so free limbs are put back on their hinge points here (parents first).
+    // Keeps the ragdoll in one piece: each free limb is put back on its hinge point on the connected limb (parents first).
     public void StabilizePose()
     {
         foreach (var limb in physicsLimbs)
         {
             var hj = limb.hj;
             if (!hj || hj.connectedBody == null || limb.GetComponent<Rigidbody>().isKinematic) continue;
-            limb.transform.position += WorldPoint(hj.connectedBody.transform, hj.connectedAnchor) - WorldPoint(limb.transform, hj.anchor);
+            limb.transform.position += hj.connectedBody.transform.TransformPoint(hj.connectedAnchor) - limb.transform.TransformPoint(hj.anchor);
         }
     }
 
@@ -296,24 +294,5 @@ public class StickmanPhysicsController : MonoBehaviour
     static bool IsLive(StickmanPhysicsLimb limb)
     {
         return limb.GetComponent<Collider>().enabled && !limb.GetComponent<Rigidbody>().isKinematic;
-    }
-
-    // Boxes are the transforms' position and scale (2D: x and y).
-    static bool Touches(Transform a, Transform b)
-    {
-        Vector3 d = a.position - b.position, sa = a.lossyScale, sb = b.lossyScale;
-        return Math.Abs(d.x) <= (Math.Abs(sa.x) + Math.Abs(sb.x)) * 0.5f && Math.Abs(d.y) <= (Math.Abs(sa.y) + Math.Abs(sb.y)) * 0.5f;
-    }
-
-    static Vector3 WorldPoint(Transform t, Vector3 local)
-    {
-        Vector3 s = t.lossyScale;
-        return t.position + t.rotation * new Vector3(local.x * s.x, local.y * s.y, local.z * s.z);
-    }
-
-    static Vector3 LocalPoint(Transform t, Vector3 world)
-    {
-        Vector3 s = t.lossyScale, p = Quaternion.Inverse(t.rotation) * (world - t.position);
-        return new Vector3(p.x / s.x, p.y / s.y, p.z / s.z);
     }
 }

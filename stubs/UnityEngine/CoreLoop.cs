@@ -311,6 +311,7 @@ namespace UnityEngine
             List<GameObject> unloaded = objects.Where(g => g.tr.par is null && !g.keep).SelectMany(Tree).ToList();
             Kill(unloaded);
             sceneName = name;
+            int kept = objects.Count;
             // Awake and OnEnable wait until the whole scene exists, then run in creation order.
             building = true;
             try
@@ -320,6 +321,10 @@ namespace UnityEngine
             finally
             {
                 building = false;
+            }
+            foreach (Joint joint in objects.Skip(kept).SelectMany(g => g.comps).OfType<Joint>())
+            {
+                joint.ConfigureConnectedAnchor();
             }
             foreach (GameObject g in objects.ToArray())
             {

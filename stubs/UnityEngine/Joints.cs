@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): joints, which only hold their settings (no solver).
+// Stand-in for Unity's engine (UnityEngine): joints, which hold their settings and configure their connected anchor (no solver).
 namespace UnityEngine
 {
     public class Joint : Component
@@ -17,6 +17,16 @@ namespace UnityEngine
         public Vector3 currentTorque => new Vector3();
         public bool enablePreprocessing { get; set; } = true;
         public bool enableCollision { get; set; }
+
+        // Set up once with the scene, in the pose it was built in (as the editor stores it): the connected
+        // anchor is then this anchor seen from the connected body.
+        internal void ConfigureConnectedAnchor()
+        {
+            if (autoConfigureConnectedAnchor && connectedBody != null)
+            {
+                connectedAnchor = connectedBody.transform.InverseTransformPoint(transform.TransformPoint(anchor));
+            }
+        }
     }
 
     public class HingeJoint : Joint

@@ -22,8 +22,8 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return par is null ? localPosition : par.position + par.rotation * Mul(par.lossyScale, localPosition); }
-            set { localPosition = par is null ? value : Div(Quaternion.Inverse(par.rotation) * (value - par.position), par.lossyScale); }
+            get { return par is null ? localPosition : par.TransformPoint(localPosition); }
+            set { localPosition = par is null ? value : par.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
@@ -39,6 +39,10 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
 
         public int childCount => children.Count;
+
+        public Vector3 TransformPoint(Vector3 position) => this.position + rotation * Mul(lossyScale, position);
+
+        public Vector3 InverseTransformPoint(Vector3 position) => Div(Quaternion.Inverse(rotation) * (position - this.position), lossyScale);
 
         public Transform GetChild(int index) => children[index];
 
