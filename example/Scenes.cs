@@ -26,6 +26,7 @@ public static class Scenes
         transition.AddComponent<SceneTransitionCanvas>().animator = transition.AddComponent<Animator>();
         EngineHost.RegisterResource("UI/SceneTransitionCanvas", transition);
         EngineHost.RegisterAnimationEvent("jump_from_position_blend", "JumpCallback", jumpLaunchDelay);
+        EngineHost.RegisterRootMotion("run", 4f);
     }
 
     // Starts a scene as the player would open it: no game events or slow motion left from before.

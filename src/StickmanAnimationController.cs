@@ -10,27 +10,15 @@ public enum JointsFrequencyState
 
 public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolder
 {
-    // There is no root motion in the stand-in: running moves the rig this far per second at run speed 1.
-    const float runDistancePerSecond = 4f;
-
     public Animator animator;
     public StickmanPhysicsAnimation animationPhysicsController;
     public string currentAnimation;
     public string currentJointsFrequencyAnimation;
-    public float runSpeed = 1f;
     public Vector2 jumpFromPositionDirection;
 
     StickmanSkeletonLimb[] startLimbs;
     Vector3[] startPositions;
     Quaternion[] startRotations;
-
-    void Update()
-    {
-        if (currentAnimation == "run" && animator.enabled)
-        {
-            transform.position += Vector3.right * (runSpeed * runDistancePerSecond * Time.deltaTime);
-        }
-    }
 
     public StickmanSkeletonLimb[] GetSkeletonLimbs()
     {
@@ -92,8 +80,9 @@ public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolde
         jumpFromPositionDirection = direction;
     }
 
+    // The run clip's root motion moves the rig, so its speed is the animator's.
     public void SetRunSpeed(float speed)
     {
-        runSpeed = speed;
+        animator.speed = speed;
     }
 }

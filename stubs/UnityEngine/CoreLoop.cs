@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static readonly Dictionary<string, List<(string message, float delay)>> animEvents = new Dictionary<string, List<(string, float)>>();
         internal static readonly List<(Animator animator, string message, float due)> animPending = new List<(Animator, string, float)>();
+        internal static readonly Dictionary<string, float> rootMotions = new Dictionary<string, float>();
         internal static bool building, inFrame;
         internal static int frame;
         internal static string sceneName = "", pendingScene;
@@ -113,6 +114,11 @@ namespace UnityEngine
                 Call(mb, "Start");
             }
             Each("FixedUpdate");
+            // Animators move with physics, before the bodies do (Unity's Animate Physics update mode).
+            foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+            {
+                animator.ApplyRootMotion();
+            }
             Physics.Simulate(Time.deltaTime);
             Each("Update");
             foreach (Coroutine c in coroutines.ToArray())

@@ -26,6 +26,7 @@ namespace UnityEngine
             Core.resources.Clear();
             Core.animEvents.Clear();
             Core.animPending.Clear();
+            Core.rootMotions.Clear();
             Core.sceneName = "";
             Core.pendingScene = null;
             Core.building = Core.inFrame = false;
@@ -66,6 +67,9 @@ namespace UnityEngine
             }
             events.Add((message, delay));
         }
+
+        // The state's clip moves the animator's transform this far per second along world right.
+        public static void RegisterRootMotion(string stateName, float distancePerSecond) => Core.rootMotions[stateName] = distancePerSecond;
 
         public static void Step(float dt) => Core.Step(dt);
 
