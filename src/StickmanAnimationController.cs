@@ -1,11 +1,8 @@
 using UnityEngine;
 
-// Joint stiffness levels, played as animator states of the same name.
+// Joint stiffness levels, played as animator states of the same name; the game defines none.
 public enum JointsFrequencyState
 {
-    low,
-    normal,
-    high
 }
 
 public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolder
@@ -13,7 +10,6 @@ public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolde
     public Animator animator;
     public StickmanPhysicsAnimation animationPhysicsController;
     public string currentAnimation;
-    public string currentJointsFrequencyAnimation;
     public Vector2 jumpFromPositionDirection;
 
     StickmanSkeletonLimb[] startLimbs;
@@ -71,7 +67,6 @@ public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolde
 
     public void PlayJointsFrequencyAnimation(string animationName, float crossFadeValue)
     {
-        currentJointsFrequencyAnimation = animationName;
         animator.Play(animationName);
     }
 

@@ -229,20 +229,9 @@ public class StickmanPhysicsController : MonoBehaviour
         }
     }
 
+    // The joints keep the stiffness they were set up with: no joints frequency state is played.
     public void UpdateJointsFreqency()
     {
-        float stiffness = 1f;
-        if (Enum.TryParse(physicsAnimation.animationController.currentJointsFrequencyAnimation, out JointsFrequencyState state))
-        {
-            stiffness = state == JointsFrequencyState.low ? 0.5f : state == JointsFrequencyState.high ? 2f : 1f;
-        }
-        foreach (var pair in jointsInfo)
-        {
-            if (!pair.Key.hj) continue;
-            var spring = pair.Key.hj.spring;
-            spring.spring = jointsSettings[pair.Key].spring.spring * stiffness;
-            pair.Key.hj.spring = spring;
-        }
     }
 
     // Follows joints rebuilt by InitializePhysics and drops destroyed ones.
