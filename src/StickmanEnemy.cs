@@ -70,10 +70,6 @@ public class StickmanEnemy : MonoBehaviour
 
     void OnLimbOtherDamage(OtherDamageArgs args, StickmanPhysicsLimb limb)
     {
-        if (args.type == typeof(CircularSawCollisionArgs))
-        {
-            TakeDamage(((CircularSawCollisionArgs)args.argValue).damage);
-        }
         if (args.type == typeof(ExplosionDamageArgs))
         {
             TakeDamage(((ExplosionDamageArgs)args.argValue).damage);
