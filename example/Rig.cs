@@ -30,12 +30,12 @@ public static class Rig
     // an enemy's ragdoll is active. Returns the rig; its transform.parent is the root.
     public static StickmanPhysicsAnimation Stickman(string name, Vector3 feet, int layer, bool player)
     {
-        var root = Node(name, null, feet, layer);
-        var physicsAnimation = Node("physicsAnimation", root.transform, feet, layer).AddComponent<StickmanPhysicsAnimation>();
-        var animationObject = Node("animation", root.transform, feet, layer);
+        var root = Build.Node(name, null, feet, layer);
+        var physicsAnimation = Build.Node("physicsAnimation", root.transform, feet, layer).AddComponent<StickmanPhysicsAnimation>();
+        var animationObject = Build.Node("animation", root.transform, feet, layer);
         var animation = animationObject.AddComponent<StickmanAnimationController>();
         animation.animator = animationObject.AddComponent<Animator>();
-        var physicsObject = Node("physics", physicsAnimation.transform, feet, layer);
+        var physicsObject = Build.Node("physics", physicsAnimation.transform, feet, layer);
         var physics = physicsObject.AddComponent<StickmanPhysicsController>();
 
         var animationLimbs = new Dictionary<string, Transform>();
@@ -46,13 +46,13 @@ public static class Rig
             var centre = feet + new Vector3(l.x, l.y, 0f);
             // leg1 sits beside spine0, not under it: PhysicsUtils reads its angle relative to spine0.
             var animationParent = l.parent == null || l.name.EndsWith("leg1") ? animationObject.transform : animationLimbs[l.parent];
-            var animationLimb = Node(l.name, animationParent, centre, layer);
+            var animationLimb = Build.Node(l.name, animationParent, centre, layer);
             animationLimb.AddComponent<StickmanAnimationLimb>();
-            Node("graphic", animationLimb.transform, centre, layer).AddComponent<SpriteRenderer>();
+            Build.Node("graphic", animationLimb.transform, centre, layer).AddComponent<SpriteRenderer>();
             animationLimbs[l.name] = animationLimb.transform;
 
-            var limbObject = Node(l.name, physicsObject.transform, centre, layer);
-            Node("graphic", limbObject.transform, centre, layer).AddComponent<SpriteRenderer>();
+            var limbObject = Build.Node(l.name, physicsObject.transform, centre, layer);
+            Build.Node("graphic", limbObject.transform, centre, layer).AddComponent<SpriteRenderer>();
             // The collider box is the transform's scale.
             limbObject.transform.localScale = new Vector3(l.w, l.h, 0.2f);
             var body = limbObject.AddComponent<Rigidbody>();
@@ -88,14 +88,5 @@ public static class Rig
             root.AddComponent<EquipmentPlayerHolder>().animationController = animation;
         }
         return physicsAnimation;
-    }
-
-    static GameObject Node(string name, Transform parent, Vector3 position, int layer)
-    {
-        var node = new GameObject(name);
-        node.layer = layer;
-        if (parent != null) node.transform.SetParent(parent);
-        node.transform.position = position;
-        return node;
     }
 }
