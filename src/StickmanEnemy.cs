@@ -59,7 +59,8 @@ public class StickmanEnemy : MonoBehaviour
         if (damage > physicsAnimation.physicsController.collisionDamageParameters.minCollisionDamageThreshold * StickmanPlayer.damageNormalizer)
         {
             TakeDamage(damage);
-            SinglentonMonoBehaviour<EffectsManager>.instance.SummonParticle<DustParticle>(args.collision.contacts[0].point, Quaternion.FromToRotation(Vector3.right, args.collision.contacts[0].normal));
+            var contact = args.collision.contacts[0];
+            SinglentonMonoBehaviour<EffectsManager>.instance.SummonParticle<DustParticle>(contact.point, Quaternion.FromToRotation(Vector3.right, contact.normal));
         }
     }
 

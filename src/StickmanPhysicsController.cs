@@ -62,7 +62,10 @@ public class StickmanPhysicsController : MonoBehaviour
         }
         // The rig's own limbs never collide with each other.
         var ownColliders = colliders.ToArray();
-        foreach (var collider in ownColliders) PhysicsUtils.EnableCollision(ownColliders, collider, false);
+        foreach (var collider in ownColliders)
+        {
+            PhysicsUtils.EnableCollision(ownColliders, collider, false);
+        }
     }
 
     public void InitializePhysics()
@@ -77,7 +80,10 @@ public class StickmanPhysicsController : MonoBehaviour
             // Joints destroyed on death come back from the saved settings.
             foreach (var limb in physicsLimbs)
             {
-                if (!limb.hj) limb.hj = HingeJointUtils.GetJoint(limb.GetComponent<Rigidbody>(), jointsSettings[limb]);
+                if (!limb.hj)
+                {
+                    limb.hj = HingeJointUtils.GetJoint(limb.GetComponent<Rigidbody>(), jointsSettings[limb]);
+                }
             }
         }
         foreach (var limb in physicsLimbs)
@@ -157,9 +163,18 @@ public class StickmanPhysicsController : MonoBehaviour
                     touchesReleased = true;
                     continue;
                 }
-                grabLimb = new GrabLimb() { limb = hand, grab = grab, grabBody = grab.GetComponent<Rigidbody>(), offset = hand.transform.position - grab.transform.position };
+                grabLimb = new GrabLimb()
+                {
+                    limb = hand,
+                    grab = grab,
+                    grabBody = grab.GetComponent<Rigidbody>(),
+                    offset = hand.transform.position - grab.transform.position
+                };
                 isGrabbing = true;
-                foreach (var listener in grab.GetComponents<IGrabListener>()) listener.OnGrab(grabLimb, grabLimb.grabBody);
+                foreach (var listener in grab.GetComponents<IGrabListener>())
+                {
+                    listener.OnGrab(grabLimb, grabLimb.grabBody);
+                }
                 return;
             }
         }
@@ -174,7 +189,10 @@ public class StickmanPhysicsController : MonoBehaviour
         isGrabbing = false;
         grabLimb = null;
         if (holdOffReleased) releasedGrab = released.grab;
-        foreach (var listener in released.grab.GetComponents<IGrabListener>()) listener.OnUngrab(released);
+        foreach (var listener in released.grab.GetComponents<IGrabListener>())
+        {
+            listener.OnUngrab(released);
+        }
     }
 
     public void ApplyJumpForce(Vector2 direction, float force)
@@ -196,7 +214,10 @@ public class StickmanPhysicsController : MonoBehaviour
         foreach (var limb in physicsLimbs)
         {
             var body = limb.GetComponent<Rigidbody>();
-            if (limb.GetLimbName().StartsWith("spine") && !body.isKinematic) body.angularVelocity += change;
+            if (limb.GetLimbName().StartsWith("spine") && !body.isKinematic)
+            {
+                body.angularVelocity += change;
+            }
         }
     }
 
@@ -204,7 +225,10 @@ public class StickmanPhysicsController : MonoBehaviour
     {
         foreach (var limb in physicsLimbs)
         {
-            foreach (var component in limb.GetComponents<T>()) func(component);
+            foreach (var component in limb.GetComponents<T>())
+            {
+                func(component);
+            }
         }
     }
 
@@ -237,14 +261,20 @@ public class StickmanPhysicsController : MonoBehaviour
     // Follows joints rebuilt by InitializePhysics and drops destroyed ones.
     public void MatchJointsInfo()
     {
-        foreach (var pair in jointsInfo) pair.Value.joint = pair.Key.hj;
+        foreach (var pair in jointsInfo)
+        {
+            pair.Value.joint = pair.Key.hj;
+        }
     }
 
     public void MatchJointsWithAnimation()
     {
         foreach (var pair in jointsInfo)
         {
-            if (pair.Value.joint) PhysicsUtils.MatchJointWithTransform(pair.Value, pair.Key.GetLimbName(), physicsAnimation.animationController);
+            if (pair.Value.joint)
+            {
+                PhysicsUtils.MatchJointWithTransform(pair.Value, pair.Key.GetLimbName(), physicsAnimation.animationController);
+            }
         }
     }
 
@@ -262,7 +292,10 @@ public class StickmanPhysicsController : MonoBehaviour
     float TotalMass()
     {
         float mass = 0f;
-        foreach (var limb in physicsLimbs) mass += limb.GetComponent<Rigidbody>().mass;
+        foreach (var limb in physicsLimbs)
+        {
+            mass += limb.GetComponent<Rigidbody>().mass;
+        }
         return mass;
     }
 

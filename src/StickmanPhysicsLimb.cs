@@ -7,17 +7,17 @@ public class StickmanPhysicsLimb : StickmanSkeletonLimb, IDamageable
 
     public void GetBulletDamage(BulletDamageArgs args)
     {
-        controller.OnLimbBulletDamage?.Invoke(args, this);
+        if (controller.OnLimbBulletDamage != null) controller.OnLimbBulletDamage(args, this);
     }
 
     public void GetCollisionDamage(CollisionDamageArgs args)
     {
-        controller.OnLimbCollisionDamage?.Invoke(args, this);
+        if (controller.OnLimbCollisionDamage != null) controller.OnLimbCollisionDamage(args, this);
     }
 
     public void GetOtherDamage(OtherDamageArgs args)
     {
-        controller.OnLimbOtherDamage?.Invoke(args, this);
+        if (controller.OnLimbOtherDamage != null) controller.OnLimbOtherDamage(args, this);
     }
 
     void OnCollisionEnter(Collision collision)
