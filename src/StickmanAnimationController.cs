@@ -1,36 +1,20 @@
 using UnityEngine;
 
-// Joint stiffness levels, played as animator states of the same name.
+// Joint stiffness levels, played as animator states of the same name; the game defines none.
 public enum JointsFrequencyState
 {
-    low,
-    normal,
-    high
 }
 
 public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolder
 {
-    // There is no root motion in the stand-in: running moves the rig this far per second at run speed 1.
-    const float runDistancePerSecond = 4f;
-
     public Animator animator;
     public StickmanPhysicsAnimation animationPhysicsController;
     public string currentAnimation;
-    public string currentJointsFrequencyAnimation;
-    public float runSpeed = 1f;
     public Vector2 jumpFromPositionDirection;
 
     StickmanSkeletonLimb[] startLimbs;
     Vector3[] startPositions;
     Quaternion[] startRotations;
-
-    void Update()
-    {
-        if (currentAnimation == "run" && animator.enabled)
-        {
-            transform.position += Vector3.right * (runSpeed * runDistancePerSecond * Time.deltaTime);
-        }
-    }
 
     public StickmanSkeletonLimb[] GetSkeletonLimbs()
     {
@@ -83,7 +67,6 @@ public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolde
 
     public void PlayJointsFrequencyAnimation(string animationName, float crossFadeValue)
     {
-        currentJointsFrequencyAnimation = animationName;
         animator.Play(animationName);
     }
 
@@ -92,8 +75,9 @@ public class StickmanAnimationController : MonoBehaviour, IStickmanSkeletonHolde
         jumpFromPositionDirection = direction;
     }
 
+    // The run clip's root motion moves the rig, so its speed is the animator's.
     public void SetRunSpeed(float speed)
     {
-        runSpeed = speed;
+        animator.speed = speed;
     }
 }

@@ -62,7 +62,10 @@ public class StickmanPhysicsController : MonoBehaviour
         }
         // The rig's own limbs never collide with each other.
         var ownColliders = colliders.ToArray();
-        foreach (var collider in ownColliders) PhysicsUtils.EnableCollision(ownColliders, collider, false);
+        foreach (var collider in ownColliders)
+        {
+            PhysicsUtils.EnableCollision(ownColliders, collider, false);
+        }
     }
 
     public void InitializePhysics()
@@ -77,7 +80,10 @@ public class StickmanPhysicsController : MonoBehaviour
             // Joints destroyed on death come back from the saved settings.
             foreach (var limb in physicsLimbs)
             {
-                if (!limb.hj) limb.hj = HingeJointUtils.GetJoint(limb.GetComponent<Rigidbody>(), jointsSettings[limb]);
+                if (!limb.hj)
+                {
+                    limb.hj = HingeJointUtils.GetJoint(limb.GetComponent<Rigidbody>(), jointsSettings[limb]);
+                }
             }
         }
         foreach (var limb in physicsLimbs)
@@ -97,11 +103,6 @@ public class StickmanPhysicsController : MonoBehaviour
         {
             var hj = limb.hj;
             var connected = hj.connectedBody;
-            if (connected != null && hj.autoConfigureConnectedAnchor)
-            {
-                // The stand-in joint does not configure itself: the connected anchor is this anchor seen from the connected body.
-                hj.connectedAnchor = LocalPoint(connected.transform, WorldPoint(limb.transform, hj.anchor));
-            }
             jointsSettings[limb] = HingeJointUtils.GetSettings(hj);
             if (connected == null) continue;
             var name = limb.GetLimbName();
@@ -133,7 +134,7 @@ public class StickmanPhysicsController : MonoBehaviour
                 Ungrab(false);
                 return;
             }
-            // No joint solver: the whole ragdoll hangs from the grab point, moving with it.
+            // The whole ragdoll hangs from the grab point by the holding hand and moves with it.
             Vector3 shift = grabLimb.grab.transform.position + grabLimb.offset - grabLimb.limb.transform.position;
             Vector3 velocity = grabLimb.grabBody != null ? grabLimb.grabBody.velocity : new Vector3();
             foreach (var limb in physicsLimbs)
@@ -151,17 +152,29 @@ public class StickmanPhysicsController : MonoBehaviour
         {
             var hand = StickmanSkeletonUtils.GetPhysicsLimb(physicsLimbs, limbName);
             if (hand == null || !IsLive(hand)) continue;
+            var handCollider = hand.GetComponent<Collider>();
             foreach (var grab in grabs)
             {
-                if (!Touches(hand.transform, grab.transform)) continue;
+                // The hand touches the grab when its collider overlaps the grab's box.
+                var inGrab = Physics.OverlapBox(grab.transform.position, grab.transform.lossyScale * 0.5f, grab.transform.rotation, ~0);
+                if (Array.IndexOf(inGrab, handCollider) < 0) continue;
                 if (grab == releasedGrab)
                 {
                     touchesReleased = true;
                     continue;
                 }
-                grabLimb = new GrabLimb() { limb = hand, grab = grab, grabBody = grab.GetComponent<Rigidbody>(), offset = hand.transform.position - grab.transform.position };
+                grabLimb = new GrabLimb()
+                {
+                    limb = hand,
+                    grab = grab,
+                    grabBody = grab.GetComponent<Rigidbody>(),
+                    offset = hand.transform.position - grab.transform.position
+                };
                 isGrabbing = true;
-                foreach (var listener in grab.GetComponents<IGrabListener>()) listener.OnGrab(grabLimb, grabLimb.grabBody);
+                foreach (var listener in grab.GetComponents<IGrabListener>())
+                {
+                    listener.OnGrab(grabLimb, grabLimb.grabBody);
+                }
                 return;
             }
         }
@@ -176,7 +189,10 @@ public class StickmanPhysicsController : MonoBehaviour
         isGrabbing = false;
         grabLimb = null;
         if (holdOffReleased) releasedGrab = released.grab;
-        foreach (var listener in released.grab.GetComponents<IGrabListener>()) listener.OnUngrab(released);
+        foreach (var listener in released.grab.GetComponents<IGrabListener>())
+        {
+            listener.OnUngrab(released);
+        }
     }
 
     public void ApplyJumpForce(Vector2 direction, float force)
@@ -198,7 +214,10 @@ public class StickmanPhysicsController : MonoBehaviour
         foreach (var limb in physicsLimbs)
         {
             var body = limb.GetComponent<Rigidbody>();
-            if (limb.GetLimbName().StartsWith("spine") && !body.isKinematic) body.angularVelocity += change;
+            if (limb.GetLimbName().StartsWith("spine") && !body.isKinematic)
+            {
+                body.angularVelocity += change;
+            }
         }
     }
 
@@ -206,7 +225,10 @@ public class StickmanPhysicsController : MonoBehaviour
     {
         foreach (var limb in physicsLimbs)
         {
-            foreach (var component in limb.GetComponents<T>()) func(component);
+            foreach (var component in limb.GetComponents<T>())
+            {
+                func(component);
+            }
         }
     }
 
@@ -231,51 +253,49 @@ public class StickmanPhysicsController : MonoBehaviour
         }
     }
 
+    // The joints keep the stiffness they were set up with: no joints frequency state is played.
     public void UpdateJointsFreqency()
     {
-        float stiffness = 1f;
-        if (Enum.TryParse(physicsAnimation.animationController.currentJointsFrequencyAnimation, out JointsFrequencyState state))
-        {
-            stiffness = state == JointsFrequencyState.low ? 0.5f : state == JointsFrequencyState.high ? 2f : 1f;
-        }
-        foreach (var pair in jointsInfo)
-        {
-            if (!pair.Key.hj) continue;
-            var spring = pair.Key.hj.spring;
-            spring.spring = jointsSettings[pair.Key].spring.spring * stiffness;
-            pair.Key.hj.spring = spring;
-        }
     }
 
     // Follows joints rebuilt by InitializePhysics and drops destroyed ones.
     public void MatchJointsInfo()
     {
-        foreach (var pair in jointsInfo) pair.Value.joint = pair.Key.hj;
+        foreach (var pair in jointsInfo)
+        {
+            pair.Value.joint = pair.Key.hj;
+        }
     }
 
     public void MatchJointsWithAnimation()
     {
         foreach (var pair in jointsInfo)
         {
-            if (pair.Value.joint) PhysicsUtils.MatchJointWithTransform(pair.Value, pair.Key.GetLimbName(), physicsAnimation.animationController);
+            if (pair.Value.joint)
+            {
+                PhysicsUtils.MatchJointWithTransform(pair.Value, pair.Key.GetLimbName(), physicsAnimation.animationController);
+            }
         }
     }
 
-    // The stand-in has no joint solver, so free limbs are put back on their hinge points here (parents first).
+    // Keeps the ragdoll in one piece: each free limb is put back on its hinge point on the connected limb (parents first).
     public void StabilizePose()
     {
         foreach (var limb in physicsLimbs)
         {
             var hj = limb.hj;
             if (!hj || hj.connectedBody == null || limb.GetComponent<Rigidbody>().isKinematic) continue;
-            limb.transform.position += WorldPoint(hj.connectedBody.transform, hj.connectedAnchor) - WorldPoint(limb.transform, hj.anchor);
+            limb.transform.position += hj.connectedBody.transform.TransformPoint(hj.connectedAnchor) - limb.transform.TransformPoint(hj.anchor);
         }
     }
 
     float TotalMass()
     {
         float mass = 0f;
-        foreach (var limb in physicsLimbs) mass += limb.GetComponent<Rigidbody>().mass;
+        foreach (var limb in physicsLimbs)
+        {
+            mass += limb.GetComponent<Rigidbody>().mass;
+        }
         return mass;
     }
 
@@ -296,24 +316,5 @@ public class StickmanPhysicsController : MonoBehaviour
     static bool IsLive(StickmanPhysicsLimb limb)
     {
         return limb.GetComponent<Collider>().enabled && !limb.GetComponent<Rigidbody>().isKinematic;
-    }
-
-    // Boxes are the transforms' position and scale (2D: x and y).
-    static bool Touches(Transform a, Transform b)
-    {
-        Vector3 d = a.position - b.position, sa = a.lossyScale, sb = b.lossyScale;
-        return Math.Abs(d.x) <= (Math.Abs(sa.x) + Math.Abs(sb.x)) * 0.5f && Math.Abs(d.y) <= (Math.Abs(sa.y) + Math.Abs(sb.y)) * 0.5f;
-    }
-
-    static Vector3 WorldPoint(Transform t, Vector3 local)
-    {
-        Vector3 s = t.lossyScale;
-        return t.position + t.rotation * new Vector3(local.x * s.x, local.y * s.y, local.z * s.z);
-    }
-
-    static Vector3 LocalPoint(Transform t, Vector3 world)
-    {
-        Vector3 s = t.lossyScale, p = Quaternion.Inverse(t.rotation) * (world - t.position);
-        return new Vector3(p.x / s.x, p.y / s.y, p.z / s.z);
     }
 }

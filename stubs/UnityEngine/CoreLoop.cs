@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static readonly Dictionary<string, List<(string message, float delay)>> animEvents = new Dictionary<string, List<(string, float)>>();
         internal static readonly List<(Animator animator, string message, float due)> animPending = new List<(Animator, string, float)>();
+        internal static readonly Dictionary<string, float> rootMotions = new Dictionary<string, float>();
         internal static bool building, inFrame;
         internal static int frame;
         internal static string sceneName = "", pendingScene;
@@ -116,6 +117,11 @@ namespace UnityEngine
                 Call(mb, "Start");
             }
             Each("FixedUpdate");
+            // Animators move with physics, before the bodies do (Unity's Animate Physics update mode).
+            foreach (Animator animator in Object.FindObjectsOfType<Animator>())
+            {
+                animator.ApplyRootMotion();
+            }
             Physics.Simulate(Time.deltaTime);
             Each("Update");
             foreach (Coroutine c in coroutines.ToArray())
@@ -321,6 +327,7 @@ namespace UnityEngine
             List<GameObject> unloaded = objects.Where(g => g.tr.par is null && !g.keep).SelectMany(Tree).ToList();
             Kill(unloaded);
             sceneName = name;
+            int kept = objects.Count;
             // Awake and OnEnable wait until the whole scene exists, then run in creation order.
             building = true;
             try
@@ -330,6 +337,10 @@ namespace UnityEngine
             finally
             {
                 building = false;
+            }
+            foreach (Joint joint in objects.Skip(kept).SelectMany(g => g.comps).OfType<Joint>())
+            {
+                joint.ConfigureConnectedAnchor();
             }
             foreach (GameObject g in objects.ToArray())
             {
