@@ -133,7 +133,7 @@ public static class Parkour
             var anchor = Box("anchor", holder, p, new Vector3(0.2f, 0.2f, 1f), mapLayer);
             anchor.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         }
-        // The walker is the grab itself (the stand-in has no joints to hang one from the other); the
+        // The walker is the grab itself (the stand-in has no joint solver to hang one from the other); the
         // zipline comes first so that the restart of grab points resets it.
         var grab = Box("zipline_grab", root, root.position, new Vector3(0.4f, 0.4f, 1f), mapLayer).gameObject;
         var zipline = grab.AddComponent<BraneNor.Map.Zipline>();

@@ -17,6 +17,10 @@ namespace UnityEngine
 
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 
+        public static float Acos(float f) => (float)Math.Acos(f);
+
+        public static float Abs(float f) => Math.Abs(f);
+
         public static float DeltaAngle(float current, float target)
         {
             float d = (target - current) % 360f;

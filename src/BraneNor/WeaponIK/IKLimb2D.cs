@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace BraneNor.WeaponIK
@@ -22,10 +21,10 @@ namespace BraneNor.WeaponIK
             float upperLength = (lower.position - upper.position).magnitude;
             float lowerLength = (end.position - lower.position).magnitude;
             // Out of reach the arm points straight at the target, too close it folds.
-            float distance = Mathf.Clamp(toTarget.magnitude, Math.Abs(upperLength - lowerLength) + 0.0001f, upperLength + lowerLength - 0.0001f);
+            float distance = Mathf.Clamp(toTarget.magnitude, Mathf.Abs(upperLength - lowerLength) + 0.0001f, upperLength + lowerLength - 0.0001f);
             // Law of cosines: the angle at the shoulder between the target line and the upper bone.
             float cos = (upperLength * upperLength + distance * distance - lowerLength * lowerLength) / (2f * upperLength * distance);
-            float shoulderAngle = (float)Math.Acos(Mathf.Clamp(cos, -1f, 1f)) * Mathf.Rad2Deg;
+            float shoulderAngle = Mathf.Acos(Mathf.Clamp(cos, -1f, 1f)) * Mathf.Rad2Deg;
             float upperAngle = Angle(toTarget) + (flip ? -shoulderAngle : shoulderAngle);
 
             Rotate(upper, Mathf.DeltaAngle(Angle(lower.position - upper.position), upperAngle));
