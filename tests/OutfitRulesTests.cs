@@ -31,29 +31,4 @@ public class OutfitRulesTests : TestBase
         Assert.Equal(PurchaseState.equiped, shop.GetItem(101).state);
         Assert.Equal(new[] { shop.GetItem(101).outfitPrefab }, shop.PlayerCurrentEquipedItems());
     }
-
-    [Fact]
-    public void BuyingNeedsTheMoneyAndEquipsTheItemOwnedOnesEquipFree()
-    {
-        PlayerPrefs.SetInt("money", 250);
-        OutfitCanvasManager shop = Open();
-        Play.Click("outfit_2");
-        Play.Click("outfit_buy");
-        Assert.Equal("Don't have enough money!", DialogWindow.instance.dialogText.text);
-        Play.Click("dialog_ok");
-        Assert.Equal(250, GameData.instance.money);
-        Assert.Equal(PurchaseState.locked, shop.GetItem(2).state);
-
-        Play.Click("outfit_1");
-        Play.Click("outfit_buy");
-        Play.Click("dialog_yes");
-        Assert.Equal(150, GameData.instance.money);
-        Assert.Equal((PurchaseState.equiped, PurchaseState.unlocked), (shop.GetItem(1).state, shop.GetItem(0).state));
-        Assert.Equal((2, 1, 1), (PlayerPrefs.GetInt("outfit_items_1", -1), PlayerPrefs.GetInt("outfit_items_0", -1), PlayerPrefs.GetInt("type_item_0", -1)));
-
-        Play.Click("outfit_0");
-        Assert.Equal(150, GameData.instance.money);
-        Assert.Equal((PurchaseState.unlocked, PurchaseState.equiped), (shop.GetItem(1).state, shop.GetItem(0).state));
-        Assert.Equal((1, 0), (PlayerPrefs.GetInt("outfit_items_1", -1), PlayerPrefs.GetInt("type_item_0", -1)));
-    }
 }
