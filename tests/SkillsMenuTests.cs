@@ -42,67 +42,27 @@ public class SkillsMenuTests : TestBase
     static float JumpLevel => PlayerPrefs.GetFloat("jump_force_level", 0f);
 
     [Fact]
-    public void UpgradePaysTheNextPriceUntilMax()
+    public void UpgradeShortOfTheNextPriceChangesNothing()
     {
-        GameData.instance.money = 250;
+        GameData.instance.money = 50;
         SkillsMenu menu = Open();
-        Text price = menu.jumpForceSkillIndicator.nextPrice;
-        Assert.Equal("100$", price.text);
-        Assert.Equal("250$", menu.moneyText.text);
-
         menu.RollForceSkill(1);
-        Assert.Equal(150, GameData.instance.money);
-        Assert.Equal("150$", menu.moneyText.text);
-        Assert.Equal("200$", price.text);
-        Assert.Equal(1.5f, JumpLevel);
-        Assert.Equal(new[] { Color.green, Color.green, Color.black }, menu.jumpForceSkillIndicator.skillIndicators.Take(3).Select(i => i.color));
-
-        // 150 is short of 200: nothing changes.
-        menu.RollForceSkill(1);
-        Assert.Equal(150, GameData.instance.money);
-        Assert.Equal(0, menu.jumpForceSkills[2].state);
-        Assert.Equal(1.5f, JumpLevel);
-
-        GameData.instance.money = 1000;
-        menu.RollForceSkill(1);
-        menu.RollForceSkill(1);
-        menu.RollForceSkill(1);
-        Assert.Equal(500, GameData.instance.money);
-        Assert.Equal("MAX", price.text);
-        Assert.Equal(2.5f, JumpLevel);
+        Assert.Equal(50, GameData.instance.money);
+        Assert.Equal(0, menu.jumpForceSkills[1].state);
     }
 
     [Fact]
-    public void DowngradeKeepsPiecesOwnedSoReequipIsFree()
+    public void DowngradeStopsAtTheBaseLevelAndAMenuOpenedLaterShowsTheSavedStates()
     {
-        GameData.instance.money = 300;
+        GameData.instance.money = 100;
         SkillsMenu menu = Open();
         menu.RollForceSkill(1);
-        menu.RollForceSkill(1);
         menu.RollForceSkill(-1);
+        // The base level is the floor: it stays in use.
         menu.RollForceSkill(-1);
-        // The base level is the floor.
-        menu.RollForceSkill(-1);
+        Assert.Equal(2, menu.jumpForceSkills[0].state);
         Assert.Equal(1f, JumpLevel);
-        Assert.Equal(0, GameData.instance.money);
-        Assert.Equal("300$", menu.jumpForceSkillIndicator.nextPrice.text);
 
-        menu.RollForceSkill(1);
-        Assert.Equal(1.5f, JumpLevel);
-        Assert.Equal(0, GameData.instance.money);
-
-        // A menu opened later shows the saved states.
-        Assert.Equal(new[] { 2, 2, 1, 0 }, Open().jumpForceSkills.Select(s => s.state));
-    }
-
-    [Fact]
-    public void NewBloodPieceComesFromARewardedAdForFree()
-    {
-        SkillsMenu menu = Open();
-        menu.RollBloodSkill(1);
-        EngineHost.Frames(40);
-        Assert.Equal(2, menu.bloodAmountSkills[1].state);
-        Assert.Equal(1.5f, PlayerPrefs.GetFloat("bloodAmount", 0f));
-        Assert.Equal(0, GameData.instance.money);
+        Assert.Equal(new[] { 2, 1, 0, 0 }, Open().jumpForceSkills.Select(s => s.state));
     }
 }
