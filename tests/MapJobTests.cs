@@ -16,7 +16,7 @@ public class MapJobTests : TestBase
     }
 
     [Fact]
-    public void PistonExtendsOnAHeadHitAndReturnsAndTheRessortPlatformLaunches()
+    public void PistonExtendsOnAHeadHitReturnsAndFiresAgainAfterARestartAndTheRessortPlatformLaunches()
     {
         ParkourJobTests.RunAndJump("parkour_8");
         Piston piston = Find<Piston>();
@@ -30,6 +30,12 @@ public class MapJobTests : TestBase
         EngineHost.Frames(240);
         Assert.Equal(0f, piston.pistonJoint.targetPosition.y);
         Assert.False(platform.useMotor);
+
+        // The head's sender is reusable: the next try hits it again.
+        Restart();
+        ParkourJobTests.RunAndJump();
+        EngineHost.Frames(60);
+        Assert.Equal(3f, piston.pistonJoint.targetPosition.y);
     }
 
     [Fact]
@@ -113,20 +119,5 @@ public class MapJobTests : TestBase
         Assert.Same(zipline.anchors[0].rb, zipline.walker.connectedBody);
         Assert.True(zipline.ziplineWalker.isKinematic);
         Assert.True(Vector3.Distance(start, zipline.ziplineWalkerT.position) < 0.001f);
-    }
-
-    [Fact]
-    public void ReusableSenderOnThePistonHeadFiresAgainAfterARestart()
-    {
-        ParkourJobTests.RunAndJump("parkour_3");
-        Piston piston = Find<Piston>();
-        EngineHost.Frames(60);
-        Assert.Equal(3f, piston.pistonJoint.targetPosition.y);
-        EngineHost.Frames(200);
-        Restart();
-        Assert.Equal(0f, piston.pistonJoint.targetPosition.y);
-        ParkourJobTests.RunAndJump();
-        EngineHost.Frames(60);
-        Assert.Equal(3f, piston.pistonJoint.targetPosition.y);
     }
 }
