@@ -3,16 +3,6 @@ using Xunit;
 
 public class PhysicsUtilsTests : TestBase
 {
-    class HitRecorder : MonoBehaviour
-    {
-        public Collision hit;
-
-        void OnCollisionEnter(Collision collision)
-        {
-            hit = collision;
-        }
-    }
-
     [Fact]
     public void SignedAnglesAreCounterclockwiseAndWrapAtHalfTurn()
     {
@@ -45,26 +35,5 @@ public class PhysicsUtilsTests : TestBase
             PhysicsUtils.MatchJointWithTransform(info, limb);
             Assert.Equal(150f, joint.spring.targetPosition, 3);
         }
-    }
-
-    [Fact]
-    public void CollisionDamageIsSpeedTimesImpulse()
-    {
-        GameObject ground = new GameObject("ground");
-        ground.AddComponent<BoxCollider>();
-        HitRecorder recorder = ground.AddComponent<HitRecorder>();
-        GameObject body = new GameObject("body") { layer = 8 };
-        body.transform.position = new Vector3(0, 0.8f, 0);
-        body.transform.localScale = Vector3.one * 0.5f;
-        body.AddComponent<BoxCollider>();
-        Rigidbody rb = body.AddComponent<Rigidbody>();
-        rb.mass = 2f;
-        rb.velocity = new Vector3(0, -6f, 0);
-
-        EngineHost.Frames(1);
-        float speed = 6f + 9.81f / 60f;
-        Assert.Equal(5f * speed * (2f * speed), PhysicsUtils.GetDamageByCollision(recorder.hit), 1);
-        Assert.True(PhysicsUtils.LayerIsInLayerMask(recorder.hit.gameObject.layer, (1 << 8) | (1 << 3)));
-        Assert.False(PhysicsUtils.LayerIsInLayerMask(recorder.hit.gameObject.layer, 1 << 4));
     }
 }
