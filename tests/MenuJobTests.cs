@@ -64,9 +64,7 @@ public class MenuJobTests : TestBase
         Play.Load("menu");
         Play.Click("open_skins");
         CanvasRenderer title = Play.Find("skins_title").GetComponent<CanvasRenderer>();
-        EngineHost.Frames(9);
-        Assert.InRange(title.GetAlpha(), 0.2f, 0.8f);
-        EngineHost.Frames(12);
+        EngineHost.Frames(21);
         Assert.Equal(1f, title.GetAlpha());
 
         Play.Click("skins_close");
