@@ -28,6 +28,29 @@ public class KillerJobTests : TestBase
     }
 
     [Fact]
+    public void SoftRestartAfterALoseSpendsALifeBringsThePlayerBackKeepsTheEnemiesCountThenWins()
+    {
+        Play.Load("killer_1");
+        // Up and away from the enemy: the fall kills the player.
+        Jump(-10f, 10f);
+        EngineHost.Frames(300);
+        Assert.Equal("You lose", Play.Text("result_text"));
+
+        Play.Click("restart");
+        EngineHost.Frames(2);
+        Assert.Equal("2/3", Play.Text("lives"));
+        Assert.Equal("1/1", Play.Text("enemies"));
+        Assert.Equal("100%", Play.Text("health"));
+        Assert.Equal(GameState.before_start, GameControllerBase.instance.GetGameState());
+        Assert.Equal(StickmanPlayerState.alive, StickmanPlayer.instance.playerState);
+        Assert.Contains("player animation: idle\n", Program.Screen());
+
+        Jump(4f, 7f);
+        EngineHost.Frames(200);
+        Assert.Contains("You win! / +150$", Play.Text("result_text").Replace("\n", " / "));
+    }
+
+    [Fact]
     public void PlayerWeaponStartsSlowmotionAimsShootsAndLeavesByItself()
     {
         Play.Load("killer_3");
