@@ -16,7 +16,7 @@ public class MapJobTests : TestBase
     }
 
     [Fact]
-    public void PistonExtendsOnAHeadHitReturnsAndFiresAgainAfterARestartAndTheRessortPlatformLaunches()
+    public void PistonExtendsOnAHeadHitReturnsEvenAcrossARestartFiresAgainAndTheRessortPlatformLaunches()
     {
         ParkourJobTests.RunAndJump("parkour_8");
         Piston piston = Find<Piston>();
@@ -36,6 +36,10 @@ public class MapJobTests : TestBase
         ParkourJobTests.RunAndJump();
         EngineHost.Frames(60);
         Assert.Equal(3f, piston.pistonJoint.targetPosition.y);
+        // A restart while it is out leaves its return pending.
+        Restart();
+        EngineHost.Frames(300);
+        Assert.Equal(0f, piston.pistonJoint.targetPosition.y);
     }
 
     [Fact]
