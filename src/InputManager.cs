@@ -41,7 +41,7 @@ public class InputManager : SinglentonMonoBehaviour<InputManager>
             // Touches the getter only to fill the cached ratio before returning it.
             if(_defaultCanvasScaler == null)
             {
-                defaultCanvasScaler.GetComponent<GameObject>();
+                defaultCanvasScaler.GetComponent<Transform>();
             }
             return _canvasToScreenModifier;
         }

@@ -72,7 +72,15 @@ namespace UnityEngine
             return added;
         }
 
-        public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
+        // As in Unity, only a component type or an interface can be asked for.
+        public T GetComponent<T>()
+        {
+            if (!typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsInterface)
+            {
+                throw new ArgumentException("GetComponent requires that the requested component '" + typeof(T).Name + "' derives from MonoBehaviour or Component or is an interface.");
+            }
+            return comps.OfType<T>().FirstOrDefault();
+        }
 
         // Like Unity's default, components of inactive objects are left out unless includeInactive.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
