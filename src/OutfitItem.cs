@@ -39,9 +39,8 @@ public class OutfitItem : EquipmentItem
     {
         base.Unequip();
 
-        // Unequip assumes a prior animation or physics equip set currentLimbParent; after a
-        // UI-only equip it is still null and this line throws.
-        if (currentLimbParent.GetComponent<SpriteRenderer>())
+        // After a UI-only equip there is no limb parent whose sprite needs showing again.
+        if (currentLimbParent != null && currentLimbParent.GetComponent<SpriteRenderer>())
             currentLimbParent.GetComponent<SpriteRenderer>().enabled = true;
 
         // Destroy is deferred and only valid in play mode, so edit-mode calls use DestroyImmediate
@@ -153,8 +152,6 @@ public class OutfitItem : EquipmentItem
 
         Transform[] siblings = new Transform[orderedRenderers.Count];
 
-        // Images are created in orderedRenderers order, not in the sorted siblingIds order, so the
-        // sort above does not change what is built here.
         for (int i = 0; i < orderedRenderers.Count; i++)
         {
             GameObject child = new GameObject("Child_" + addCount);
@@ -183,9 +180,9 @@ public class OutfitItem : EquipmentItem
 
         for (int i = 0; i < orderedRenderers.Count; i++)
         {
-            // Each call moves the next child to the front, so the last child created ends up first
-            // and is drawn underneath the others.
-            siblings[i].SetAsFirstSibling();
+            // Each call moves the next child in descending sortingOrder to the front, so the lowest
+            // order ends up first and is drawn underneath the others.
+            siblings[siblingIds[i]].SetAsFirstSibling();
         } 
 
         // Applied after the children are placed, so the root scale multiplies every child's

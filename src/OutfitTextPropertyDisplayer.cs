@@ -14,9 +14,8 @@ public class OutfitTextPropertyDisplayer : OutfitPropertyDisplayer
 
     public override void ShowProperty(bool show)
     {
-        // The show flag is inverted here: true hides the text and icon.
-        propertyValueText.enabled = !show;
-        propertyIcon.enabled = !show;
+        propertyValueText.enabled = show;
+        propertyIcon.enabled = show;
     }
 
     public override void SetPropertyValue(float value)

@@ -164,21 +164,20 @@ public class ShopStuntButton : CustomButton
         // cursor.
         if (dragState == StuntDragState.is_dragging_to_cell)
         {
-            // While frozen, neither the position nor the release is checked, so a drop is only
-            // detected after tracking resumes.
+            // While frozen, the position is not tracked, but a release still ends the drag.
             if (!freezePositionTracking)
             {
                 buttonDragRoot.anchoredPosition = Vector2.Lerp(buttonDragRoot.anchoredPosition,
                     SinglentonMonoBehaviour<InputManager>.instance.GetCanvasPositionFromScreenPosition(Input.mousePosition) -
                     dragStartOffset, Time.deltaTime * dragSpeed);
-                // Touch and mouse are both accepted; only the first touch counts.
-                if (CheckTouchUp() || Input.GetMouseButtonUp(0))
+            }
+            // Touch and mouse are both accepted; only the first touch counts.
+            if (CheckTouchUp() || Input.GetMouseButtonUp(0))
+            {
+                if (dragState == StuntDragState.is_dragging_to_cell)
                 {
-                    if (dragState == StuntDragState.is_dragging_to_cell)
-                    {
 
-                        manager.EndDragStuntButton(this);
-                    }
+                    manager.EndDragStuntButton(this);
                 }
             }
         }
@@ -189,15 +188,15 @@ public class ShopStuntButton : CustomButton
                 buttonDragRoot.anchoredPosition = Vector2.Lerp(buttonDragRoot.anchoredPosition,
                     SinglentonMonoBehaviour<InputManager>.instance.GetCanvasPositionFromScreenPosition(Input.mousePosition) -
                     dragStartOffset, Time.deltaTime * dragSpeed);
-                if (Input.GetMouseButtonUp(0) || CheckTouchUp())
+            }
+            if (Input.GetMouseButtonUp(0) || CheckTouchUp())
+            {
+                if (dragState == StuntDragState.is_dragging_from_cell)
                 {
-                    if (dragState == StuntDragState.is_dragging_from_cell)
-                    {
-                        // Raycasts are restored before the manager handles the drop, so the button
-                        // can be clicked again afterward.
-                        EnableRaycastTargets(true);
-                        manager.EndDragStuntButtonFromCell(this);
-                    }
+                    // Raycasts are restored before the manager handles the drop, so the button
+                    // can be clicked again afterward.
+                    EnableRaycastTargets(true);
+                    manager.EndDragStuntButtonFromCell(this);
                 }
             }
         }
