@@ -127,8 +127,8 @@ public class CustomButton : MonoBehaviour, IPointerDownHandler, IPointerEnterHan
     public virtual void OnPointerUp(PointerEventData eventData)
     {
         customButtonPressureState = CustomButtonPressureState.released;
-        // Release always reports hovered, even when the pointer was lifted outside the button.
-        customButtonState = CustomButtonState.hovered;
+        // Release reports hovered only when the pointer was lifted over the button.
+        customButtonState = eventData.pointerCurrentRaycast.gameObject == gameObject ? CustomButtonState.hovered : CustomButtonState.none;
 
         if (OnPointerUpEvent != null)
             OnPointerUpEvent(eventData);

@@ -122,28 +122,28 @@ public static class GameEvents
 
                 if (GameActionExists(targetEventUID))
                 {
-                    // GetGameActionInvoker returns the first entry with this UID, so duplicate
-                    // UIDs subtract that first entry's action once per duplicate.
-                    switch (GetGameActionInvoker(targetEventUID).triggerEvent)
+                    // Each entry subtracts its own action, so duplicates sharing a UID are all
+                    // detached.
+                    switch (gameActionInvokers[i].triggerEvent)
                     {
                         case GameEvent.on_initialization:
-                            OnInitialization -= GetGameActionInvoker(targetEventUID).action;
+                            OnInitialization -= gameActionInvokers[i].action;
                             break;
 
                         case GameEvent.on_start_motion:
-                            OnStartMotion -= GetGameActionInvoker(targetEventUID).action;
+                            OnStartMotion -= gameActionInvokers[i].action;
                             break;
 
                         case GameEvent.on_start_gameplay:
-                            OnStartGamePlay -= GetGameActionInvoker(targetEventUID).action;
+                            OnStartGamePlay -= gameActionInvokers[i].action;
                             break;
 
                         case GameEvent.on_end_gameplay:
-                            OnEndGamePlay -= GetGameActionInvoker(targetEventUID).action;
+                            OnEndGamePlay -= gameActionInvokers[i].action;
                             break;
 
                         case GameEvent.on_restart:
-                            OnRestart -= GetGameActionInvoker(targetEventUID).action;
+                            OnRestart -= gameActionInvokers[i].action;
                             break;
                     }
                 }
@@ -155,7 +155,7 @@ public static class GameEvents
 
     public static void UnregisterEvent(uint actionInvokerUID)
     {
-        if (GameActionExists(actionInvokerUID)) 
+        while (GameActionExists(actionInvokerUID)) 
         {
             switch (GetGameActionInvoker(actionInvokerUID).triggerEvent)
             {
@@ -180,9 +180,8 @@ public static class GameEvents
                     break;
             }
 
-            // Removes every list entry with this UID, while only one delegate subscription was
-            // subtracted above.
-            RemoveGameAction(actionInvokerUID);
+            // Removes the entry whose action was subtracted above; duplicates follow in turn.
+            gameActionInvokers.Remove(GetGameActionInvoker(actionInvokerUID));
         }
     }
 

@@ -48,6 +48,7 @@ public class MainMenuGC : GameControllerBase
         SceneTransitionCanvas.instance.DisableTransition();
 
         startPosition = playerFollowTarget.position;
+        targetPlayerPosition = startPosition;
         StartCoroutine(playerTargetFollow());
     }
 

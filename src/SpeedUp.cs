@@ -54,11 +54,11 @@ public class SpeedUp : MonoBehaviour
         // The box uses the zone transform's scale as its size, so the collider is expected to be a
         // unit box; its own size and center are not read.
         var colliders = Physics.OverlapBox(zoneCollider.transform.position, zoneCollider.transform.localScale * 0.5f, zoneCollider.transform.rotation, forceMask);
+        var pushedBodies = new HashSet<Rigidbody>();
         for (int i = 0; i < colliders.Length; i++) {
             var rb = colliders[i].GetComponent<Rigidbody>();
-            if (rb != null) {
-                // Every collider on a body adds its own push, so a rigidbody with several
-                // colliders in the zone is pushed several times per step.
+            // A rigidbody with several colliders in the zone is pushed once per step.
+            if (rb != null && pushedBodies.Add(rb)) {
                 rb.AddForce(forceDirection * force, forceMode);
             }
         }

@@ -195,14 +195,14 @@ public class StickmanPlayer : MonoBehaviour
     // always split.
     if(randValue>= 1f- chanceToSplitLimbs)
     {
-      // Example: 10 limbs at 0.7 gives 7, so 7 indices are removed and the joints of the remaining
-      // 3 are destroyed.
+      // Example: 10 limbs at 0.7 gives 7, so 3 indices are removed and the joints of the remaining
+      // 7 are destroyed.
       int countLimbsToDetach = Mathf.RoundToInt(Mathf.Clamp(limbsCount * splitLimbsPercent,0,limbsCount));
       var limbsIndexesList = new List<int>();
       for (int i = 0; i < limbsCount; i++) limbsIndexesList.Add(i);
       // The upper bound shrinks by one each pass because the list shrinks, which keeps every
       // RemoveAt index in range.
-      for (int i = 0; i < countLimbsToDetach; i++) limbsIndexesList.RemoveAt(Random.Range(0, limbsCount - i));
+      for (int i = 0; i < limbsCount - countLimbsToDetach; i++) limbsIndexesList.RemoveAt(Random.Range(0, limbsCount - i));
       for (int i = 0; i < limbsIndexesList.Count; i++)
         Destroy(physicsAnimationController.physicsController.physicsLimbs[limbsIndexesList[i]].hj);
     }

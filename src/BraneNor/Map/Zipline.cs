@@ -147,9 +147,10 @@ namespace BraneNor.Map
             ziplineWalker.velocity = ziplineWalker.velocity.magnitude * (anchors[currentWalkerConnection].nextAnchorRotation * Vector3.right).normalized;
 
             // Revert collision
+            var reachedAnchor = anchors[currentWalkerConnection];
             CoroutineManager.instance.RunAction(() =>
             {
-                anchors[currentWalkerConnection].col.enabled = true;
+                reachedAnchor.col.enabled = true;
             }, .5f);
         }
 
