@@ -23,6 +23,7 @@ public class SpeedUp : MonoBehaviour
 
     Coroutine animationCoroutine;
     Transform _t;
+    HashSet<Rigidbody> pushedBodies = new HashSet<Rigidbody>();
 
     public Vector3     forceDirection => _t.right;
     
@@ -54,7 +55,7 @@ public class SpeedUp : MonoBehaviour
         // The box uses the zone transform's scale as its size, so the collider is expected to be a
         // unit box; its own size and center are not read.
         var colliders = Physics.OverlapBox(zoneCollider.transform.position, zoneCollider.transform.localScale * 0.5f, zoneCollider.transform.rotation, forceMask);
-        var pushedBodies = new HashSet<Rigidbody>();
+        pushedBodies.Clear();
         for (int i = 0; i < colliders.Length; i++) {
             var rb = colliders[i].GetComponent<Rigidbody>();
             // A rigidbody with several colliders in the zone is pushed once per step.
